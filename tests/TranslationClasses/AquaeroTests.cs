@@ -6,15 +6,13 @@ namespace Tests.TranslationClasses
 {
     public class AquaeroTests
     {
-        static readonly Encoding Cp1252 = Encoding.GetEncoding(1252);
-
-        // The report as HidControl hands it over: data bytes after the report id, one char each.
-        internal static string Report(byte[] data) { return Cp1252.GetString(data); }
+        static readonly Encoding Cp1252 = Rep.Cp1252;
 
         static void Put16(byte[] b, int at, int v) { b[at] = (byte)v; b[at + 1] = (byte)(v >> 8); }
 
-        [Fact]
-        public void DecodesReportAndWritesSensorLimitsBack()
+        // A report in the layout of aquaero_Rev4's class comment: sensor 6 offline, fan 1 at 60 of
+        // 255, LED 1 at 80 of 80, flow 123.45 l/h, aquastream 1 at 12.0 V, 500 mA, frequency byte 125.
+        internal static byte[] Sample()
         {
             byte[] b = new byte[290];
             for (int i = 1; i <= 6; i++)
@@ -41,8 +39,15 @@ namespace Tests.TranslationClasses
             b[111] = 12; b[112] = 34; b[113] = 56;
             Cp1252.GetBytes("Flow").CopyTo(b, 274);
 
+            return b;
+        }
+
+        [Fact]
+        public void DecodesReportAndWritesSensorLimitsBack()
+        {
+            byte[] b = Sample();
             aquaero_Rev4 a = new aquaero_Rev4();
-            Assert.True(a.CreateStructureFromString(Report(b)));
+            Assert.True(a.CreateStructureFromString(Rep.Cp1252.GetString(b)));
             Assert.Equal(new[] { 0, 231, 232, 233, 234, 235, 20000 }, a.Sensor_Temp);
             Assert.Equal(203, a.Sensor_Min[3]);
             Assert.Equal(306, a.Sensor_Max[6]);
