@@ -101,6 +101,12 @@ namespace MivoTix.TranslationClasses
         public bool CreateStructureFromString(string RawData)
         {
             int offset = 0;
+            // A failed read hands over null; the callers test their success flag afterwards, so
+            // the last values stay.
+            if (RawData == null)
+            {
+                return false;
+            }
             m_UsbReadData = RawData;
             // Fields are read in sequence through one shared offset, in the order of the layout
             // above.

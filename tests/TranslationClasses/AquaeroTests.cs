@@ -68,6 +68,11 @@ namespace Tests.TranslationClasses
             Assert.Equal(36, a.aquastream_2_RawData[6]);
             Assert.Equal(new[] { 12, 34, 56 }, new[] { a.Time_Hours, a.Time_Minutes, a.Time_Seconds });
 
+            // A failed read (null) keeps the last values.
+            Assert.False(a.CreateStructureFromString(null));
+            Assert.Equal(12345, a.Flowsensor_l);
+            Assert.Equal(290, a.UsbReadData.Length);
+
             // 004's recalibration: change one sensor's limits, write the Sensor register.
             a.Sensor_Min[2] = 285;
             a.Sensor_Max[2] = 365;
