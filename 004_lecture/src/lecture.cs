@@ -8,6 +8,7 @@ using Ayende;
 using Microsoft.Win32;
 using System.Diagnostics;
 using MivoTix.UsbHid;
+using preference;
 namespace lecture
 {
 	/// <summary>
@@ -237,7 +238,7 @@ namespace lecture
 			this.Controls.Add(m_UsbHid);
 			// Only this product id is registered, so device indexes 0..2 refer to controllers of
 			// this kind.
-			m_UsbHid.PIDArray.Add(HidControl.ACPID.HidAquaeroRev4);
+			m_UsbHid.PIDArray.Add(HidControl.ACPID.aquaero_Rev4);
 			m_UsbHid.HidInit();		
 			SystemEvents.PowerModeChanged += new PowerModeChangedEventHandler(OnPowerModeChange);
 			// load_propertie returns false only when Aqualite.ini is missing; it has already
@@ -441,7 +442,15 @@ namespace lecture
 		//---------------------------------------
 		private void run_usb(int indice)
 		{
-
+			// The controller's Pid_hid made a pattern as preference does: the last segment becomes
+			// "*" and "hid" becomes "usb", so its USB device is restarted (command 3).
+			string Dev_ = pref_aqua[indice].Pid_hid;
+			int n = Dev_.LastIndexOf(@"\");
+			if(n >= 0)
+				Dev_ = Dev_.Remove(n) + "*";
+			Dev_ = Dev_.Replace("hid","usb");
+			int info = 0;
+			AquaeroMem.Dcl.dll_cmd2usb(3, Dev_, ref info);
 		}
 		
 		//++++++++++++++++++++++++
