@@ -325,6 +325,8 @@ namespace lecture
 						break;
 					m_nbaqua++;
 				}				
+				// every configured controller starts active, so polling stops once all have failed 10 times
+				m_nbaquain = m_nbaqua;
 				if(m_nbaqua == 0)
 				{				
 					MessageBox.Show("PAs d'aquaero dans le fichier de preference");
