@@ -70,10 +70,10 @@ namespace Tests.Lecture
 		// min = (ambient + Ecart) x 10, max = min + Ecartminmax x 10 on I_eau (2), also on i_eau_bis (3) with etatrecalbis;
 		// the ambient is raised to minima only with etatminima, and absent minima keys leave the floor off
 		[Theory]
-		[InlineData("", "", 235, 285, 365, 0)]
-		[InlineData("etatrecalbis=False", "etatrecalbis=True", 235, 285, 365, 285)]
-		[InlineData("etatminima=False", "etatminima=True", 30, 100, 180, 0)]
-		[InlineData("etatminima=False\nminima=5\n", "", 30, 80, 160, 0)]
+		[InlineData("", "", 235, 285, 315, 0)]
+		[InlineData("etatrecalbis=False", "etatrecalbis=True", 235, 285, 315, 285)]
+		[InlineData("etatminima=False", "etatminima=True", 30, 100, 130, 0)]
+		[InlineData("etatminima=False\nminima=5\n", "", 30, 80, 110, 0)]
 		public void RecalibrationWritesTheLimits(string from, string to, int ambient, int min, int max, int minBis)
 		{
 			string aqua = from == "" ? LectureRun.Aqua0 : LectureRun.Aqua0.Replace(from, to);
