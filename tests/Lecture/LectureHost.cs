@@ -40,6 +40,8 @@ class P { static void Main(string[] a) {
 		t.GetMethod(""send"").Invoke(o, new object[] { int.Parse(a[2]) }); return; }
 	var d = asm.GetType(""AquaeroMem.Dcl"");
 	Func<string, object[], object[]> c = (n, p) => { d.GetMethod(n).Invoke(null, p); return p; };
+	// removes the shared memory a killed lecture left
+	if (a[1] == ""clean"") { c(""dll_creer_shm"", new object[] { ""AquaeroSensors2"" }); c(""dll_fermer_shm"", new object[0]); return; }
 	Console.WriteLine(""open "" + d.GetMethod(""dll_ouvrir_shm"").Invoke(null, new object[] { ""AquaeroSensors2"" }));
 	for (int i = 1; i < 20; i++) {
 		var p = c(""dll_lire_shm"", new object[] { 0, i, 0.0 });
@@ -223,6 +225,7 @@ class P { static void Main(string[] a) {
 		{
 			if (Proc != null && !Proc.HasExited)
 				Proc.Kill();
+			RunProbe("clean");
 			// preference started by lecture runs from the same folder
 			foreach (var p in Directory.GetDirectories("/proc").Select(Path.GetFileName).Where(s => s.All(char.IsDigit)))
 			{
