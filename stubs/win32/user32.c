@@ -138,7 +138,9 @@ BOOL BringWindowToTop(uintptr_t hwnd)
 	return ok;
 }
 
-struct notify { uint32_t hwnd; volatile int stop; pthread_t thread; char *seen; };
+struct notify { uint32_t hwnd; volatile int stop; pthread_t thread; char *seen; struct notify *next; };
+static struct notify *notifications;	/* the registered ones, so that a stale handle is refused */
+static pthread_mutex_t nlock = PTHREAD_MUTEX_INITIALIZER;
 
 /* "\nname\n..." of the device folders now present */
 static char *device_names(void)
@@ -217,12 +219,26 @@ void *RegisterDeviceNotification(uintptr_t hwnd, void *filter, int flags)
 		free(r);
 		return NULL;
 	}
+	pthread_mutex_lock(&nlock);
+	r->next = notifications;
+	notifications = r;
+	pthread_mutex_unlock(&nlock);
 	return r;
 }
 
 BOOL UnregisterDeviceNotification(struct notify *r)
 {
-	if (!r)
+	struct notify **p;
+	BOOL found = FALSE;
+	pthread_mutex_lock(&nlock);
+	for (p = &notifications; *p; p = &(*p)->next)
+		if (*p == r) {
+			*p = r->next;
+			found = TRUE;
+			break;
+		}
+	pthread_mutex_unlock(&nlock);
+	if (!found)
 		return FALSE;
 	r->stop = 1;
 	pthread_join(r->thread, NULL);
