@@ -752,9 +752,8 @@ namespace lecture
 				m_boucle --;
 				if(m_boucle == 0)
 				{
-					// Reload the countdown; the divisor is the tick length in whole seconds, so a
-					// period under 1000 ms divides by zero.
-					m_boucle = (int)(m_recalibrage / (timer1.Interval / 1000));
+					// Reload the countdown; m_recalibrage is already a tick count.
+					m_boucle = m_recalibrage;
 					recal();
 				}
 				// on scan les aquaeros
@@ -826,7 +825,7 @@ namespace lecture
                 else if ((int)m.LParam == 2)
                 {
                     System.Console.Beep(1200, 100);
-                    m_boucle = (int)(m_recalibrage / (timer1.Interval / 1000));
+                    m_boucle = m_recalibrage;
                     recal();
                 }
                 else if ((int)m.LParam == 3)

@@ -57,13 +57,14 @@ namespace Tests.Lecture
 		[Fact]
 		public void RecalibratesAtStartAndOnItsPeriod()
 		{
-			using (var l = new LectureRun(d).Start())
+			// recalibrage 4 s with a 2 s tick: again after 4 and 8 seconds
+			string ini = LectureRun.Ini.Replace("periode=10", "periode=20").Replace("recalibrage=3", "recalibrage=4");
+			using (var l = new LectureRun(d, ini + LectureRun.Aqua0).Start())
 			{
 				Until(() => l.Lines("output").Length >= 1);
 				var start = DateTime.Now;
-				// recalibrage 3 s with a 1 s tick: again after 3 and 6 ticks
-				Until(() => l.Lines("output").Length >= 3);
-				Assert.InRange((DateTime.Now - start).TotalSeconds, 4, 12);
+				Until(() => l.Lines("output").Length >= 3, 20);
+				Assert.InRange((DateTime.Now - start).TotalSeconds, 7, 14);
 			}
 		}
 
