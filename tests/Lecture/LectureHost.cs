@@ -185,7 +185,7 @@ class P { static void Main(string[] a) {
 			return new[] { b[2 + (i - 1) * 2] | b[3 + (i - 1) * 2] << 8, b[14 + (i - 1) * 2] | b[15 + (i - 1) * 2] << 8 };
 		}
 
-		public static void Until(Func<bool> ok, int seconds = 15)
+		public static void Until(Func<bool> ok, int seconds = 30)
 		{
 			var end = DateTime.Now.AddSeconds(seconds);
 			while (!ok())

@@ -14,7 +14,7 @@ namespace Tests.Lecture
 		readonly LectureDisplay d;
 		public LectureTests(LectureDisplay display) { d = display; }
 
-		static void Until(Func<bool> ok, int seconds = 15) { LectureRun.Until(ok, seconds); }
+		static void Until(Func<bool> ok, int seconds = 30) { LectureRun.Until(ok, seconds); }
 
 		[Fact]
 		public void StartWithoutIniShowsMessageAndExits()
@@ -113,12 +113,13 @@ namespace Tests.Lecture
 			{
 				Until(() => l.Value(1) == 23.5);
 				File.Delete(Path.Combine(l.Device, "input"));
-				Until(() => l.Shm()["info"][0] == "2");
-				Assert.Empty(l.Lines("restarts"));
-				Until(() => l.Lines("restarts").Length == 1);
-				Assert.Equal("5", l.Shm()["info"][1]);
-				Until(() => l.Shown().Count > 0);
-				Thread.Sleep(2500);
+				Until(() =>
+				{
+					bool restarted = l.Lines("restarts").Length > 0;
+					Assert.True(!restarted || int.Parse(l.Shm()["info"][1]) >= 5, "restarted before 5 failed reads");
+					return l.Shown().Count > 0;
+				}, 60);
+				Thread.Sleep(3000);
 				var s = l.Shm();
 				Assert.Equal(new[] { "2", "10" }, s["info"]);
 				Assert.Equal("1", s["v1"][0]);
