@@ -437,8 +437,8 @@ namespace Aquaero2Multiswitch
             Controls.Add(UsbHid);
 
             // Die PID´s der gesuchten Geräte hinzufügen
-            UsbHid.PIDArray.Add(HidControl.ACPID.DEVID_AE);          // Aquaero = 0xF0B0 = 61616
-            UsbHid.PIDArray.Add(HidControl.ACPID.DEVID_MS);          // Multiswitch = 0xF0B2 = 61618
+            UsbHid.PIDArray.Add(HidControl.ACPID.aquaero_Rev4);          // Aquaero = 0xF0B0 = 61616
+            UsbHid.PIDArray.Add(HidControl.ACPID.multiswitch_Rev141);          // Multiswitch = 0xF0B2 = 61618
 
             // HID-Connection aufbauen
             UsbHid.HidInit();
@@ -506,7 +506,7 @@ namespace Aquaero2Multiswitch
                 var d = UsbHid.DeviceArray[index];
                 // If several devices match, each one is read, and the last match provides both the
                 // index and the structure contents.
-                if (d.DeviceVID == MivoTix.UsbHid.HidControl.ACVID & d.DevicePID == (ushort)HidControl.ACPID.DEVID_AE)
+                if (d.DeviceVID == MivoTix.UsbHid.HidControl.ACVID.MivoTix & d.DevicePID == HidControl.ACPID.aquaero_Rev4)
                 {
                     deviceindex = index;
                     // This initial read fills the aquaero structure before the script loop starts.
@@ -529,7 +529,7 @@ namespace Aquaero2Multiswitch
             for (var index = 0; index < UsbHid.DeviceArray.Count; index++)
             {
                 var d = UsbHid.DeviceArray[index];
-                if (d.DeviceVID == HidControl.ACVID & d.DevicePID == (ushort)HidControl.ACPID.DEVID_MS)
+                if (d.DeviceVID == HidControl.ACVID.MivoTix & d.DevicePID == HidControl.ACPID.multiswitch_Rev141)
                 {
                     deviceindex = index;
                     string readstring = UsbHid.HidDirectReadFromDevice(index, ref GetInfo);
@@ -676,7 +676,7 @@ namespace Aquaero2Multiswitch
 
                         // One write sends the whole AmpPwm register, so all five rule results go
                         // to the device together, once per pass.
-                        WriteUsbData(multiswitch, multiswitch_Rev141.TransferTypeRegister.TransferTypeRegisterAmpPwm); 
+                        WriteUsbData(multiswitch, multiswitch_Rev141.TransferTypeRegister.OUTPUT); 
 
                         // This thread mirrors the checkbox into running_kontrolle on every pass,
                         // so ticking or unticking the box takes effect within one 2 s cycle while
@@ -732,7 +732,7 @@ namespace Aquaero2Multiswitch
             multiswitch.AmpPwm[0x07] = 0;
             // If the multiswitch was not found, WriteUsbData skips the write and only the
             // in-memory state is cleared.
-            WriteUsbData(multiswitch, multiswitch_Rev141.TransferTypeRegister.TransferTypeRegisterAmpPwm);
+            WriteUsbData(multiswitch, multiswitch_Rev141.TransferTypeRegister.OUTPUT);
         }
 
         /// <summary>
@@ -762,7 +762,7 @@ namespace Aquaero2Multiswitch
                         multiswitch.AmpPwm[((int)Ausgang6Box.Value)-1] = 0;
                         control_switch = true;
                     }
-                    WriteUsbData(multiswitch, multiswitch_Rev141.TransferTypeRegister.TransferTypeRegisterAmpPwm);
+                    WriteUsbData(multiswitch, multiswitch_Rev141.TransferTypeRegister.OUTPUT);
                 }
                 // kontrollBox ranges from 1 to 10000 s, which gives 1000 to 10,000,000 ms and fits
                 // in an int. The sleep also runs while idle, so a new interval applies only after
