@@ -946,7 +946,8 @@ namespace Aquaero2Multiswitch
 
             UsbHid.HidShutdown();
 
-            Application.Exit();
+            // Closing the main form ends Application.Run. Under Mono, Application.Exit here raised
+            // FormClosing again from within itself, without end, until the stack overflowed.
         }
 
         /// <summary>
