@@ -25,6 +25,11 @@ namespace Tests.Multiswitch
         Form1 form;
         Thread ui;
 
+        // Mono posts every WindowsFormsSynchronizationContext callback to one control made by the
+        // first such context in the process: make it here, on a test thread, not on a form's thread
+        // that ends with the test.
+        static Aquaero2MultiswitchTests() { new WindowsFormsSynchronizationContext(); }
+
         public Aquaero2MultiswitchTests()
         {
             Directory.CreateDirectory(dir);
@@ -34,7 +39,7 @@ namespace Tests.Multiswitch
 
         public void Dispose()
         {
-            if (ui != null && ui.IsAlive)
+            if (ui != null && !form.IsDisposed && form.IsHandleCreated)
             {
                 On(() => form.Close());
                 ui.Join(10000);
@@ -49,13 +54,18 @@ namespace Tests.Multiswitch
         /// level in % and flow in hundredths of l/h, at the offsets of aquaero_Rev4's layout.</summary>
         void Devices(int room, int water, int level, int flow)
         {
+            Aquaero(room, water, level, flow);
+            Device("0c70_f0b2", new byte[102]);
+        }
+
+        void Aquaero(int room, int water, int level, int flow)
+        {
             byte[] ae = new byte[291];
             ae[1 + 37] = (byte)room; ae[1 + 38] = (byte)(room >> 8);
             ae[1 + 39] = (byte)water; ae[1 + 40] = (byte)(water >> 8);
             ae[1 + 67] = (byte)flow; ae[1 + 68] = (byte)(flow >> 8);
             ae[1 + 69] = (byte)level;
             Device("0c70_f0b0", ae);
-            Device("0c70_f0b2", new byte[102]);
         }
 
         void Device(string name, byte[] input)
@@ -80,12 +90,22 @@ namespace Tests.Multiswitch
                 form.Load += (s, e) => loaded.Set();
                 Application.Run(form);
             });
+            // A background thread: under Mono, Application.Exit (Beenden) does not always end the
+            // loop of a Form1 that is not on the process's first window thread.
+            ui.IsBackground = true;
             ui.SetApartmentState(ApartmentState.STA);
             ui.Start();
             Assert.True(loaded.WaitOne(20000), "Form1 did not load");
         }
 
         void On(Action a) { form.Invoke(a); }
+
+        /// <summary>PerformClick on a button or tray menu item of Form1.</summary>
+        void Click(string field)
+        {
+            object c = Get<object>(field);
+            On(() => c.GetType().GetMethod("PerformClick").Invoke(c, null));
+        }
 
         T Get<T>(string field)
         {
@@ -112,9 +132,9 @@ namespace Tests.Multiswitch
         }
 
         [Theory]
-        [InlineData(200, 300, 40, 15000, new byte[] { 26, 0, 0, 0, 26, 0, 0, 0 })]
-        [InlineData(300, 400, 95, 5000, new byte[] { 0, 26, 26, 26, 0, 0, 0, 0 })]
-        public void Start_switches_outputs_by_the_five_rules_and_Stop_zeroes_them(int room, int water, int level, int flow, byte[] expected)
+        [InlineData(200, 300, 40, 15000, new byte[] { 26, 0, 0, 0, 26, 0, 0, 0 }, "startButton", "stopButton")]
+        [InlineData(300, 400, 95, 5000, new byte[] { 0, 26, 26, 26, 0, 0, 0, 0 }, "StartProgram", "StopProgram")]
+        public void Start_switches_outputs_by_the_five_rules_and_Stop_zeroes_them(int room, int water, int level, int flow, byte[] expected, string start, string stop)
         {
             Devices(room, water, level, flow);
             Run("0", "0");
@@ -123,12 +143,27 @@ namespace Tests.Multiswitch
             Assert.Equal("Aktuell: " + room / 10d + " °C", Get<Label>("labelRaum").Text);
             Assert.Equal("Aktuell: " + level + " %", Get<Label>("labelFsVo").Text);
 
-            On(() => Get<Button>("startButton").PerformClick());
-            Until(() => Writes().Length > 0);
+            Click(start);
+            Assert.True(Until(() => Writes().Length > 0));
             Assert.Equal(expected, Writes()[0]);
 
-            On(() => Get<Button>("stopButton").PerformClick());
+            Click(stop);
             Assert.Equal(new byte[8], Writes().Last());
+        }
+
+        [Fact]
+        public void A_reading_at_its_threshold_keeps_the_output_and_flow_compares_whole_l_per_h()
+        {
+            Devices(200, 400, 95, 5000);
+            Run("0", "0");
+            Click("startButton");
+            Assert.True(Until(() => Writes().Length > 0));
+            Assert.Equal(new byte[] { 26, 26, 26, 26, 0, 0, 0, 0 }, Writes()[0]);
+
+            // 25.0 and 35.0 °C and 50 % equal their thresholds; 100.99 l/h counts as 100.
+            Aquaero(250, 350, 50, 10099);
+            Assert.True(Until(() => Writes().Last()[3] == 0));
+            Assert.Equal(new byte[] { 26, 26, 26, 0, 0, 0, 0, 0 }, Writes().Last());
         }
 
         [Theory]
@@ -139,9 +174,10 @@ namespace Tests.Multiswitch
             Devices(200, 300, 40, 15000);
             string text = string.Format(Settings, autostart, "1").Replace("25\n1\n1\n", "12\n3\n7\n").Replace("\n100\n5\n", "\n222\n8\n");
             Run(text);
-            On(() => { if (item != null) Get<ToolStripMenuItem>(item).PerformClick(); else form.Close(); });
-            Assert.True(ui.Join(10000));
-            Assert.Equal(text, File.ReadAllText("settings.ini").Replace("\r\n", "\n"));
+            File.Delete("settings.ini");
+            if (item != null) Click(item); else On(() => form.Close());
+            Assert.True(item != null || ui.Join(10000));
+            Assert.True(Until(() => File.Exists("settings.ini") && File.ReadAllText("settings.ini").Replace("\r\n", "\n") == text));
         }
 
         [Fact]
@@ -153,7 +189,7 @@ namespace Tests.Multiswitch
             Assert.True(Until(() => Writes().SkipWhile(x => x[5] != 26).Any(x => x[5] == 0)));
             Assert.All(Writes(), x => Assert.Equal(0, x.Take(5).Sum(b => b)));
 
-            On(() => Get<ToolStripMenuItem>("Restore").PerformClick());
+            Click("Restore");
             Assert.True(Until(() => form.Visible && !Get<NotifyIcon>("notifyIcon1").Visible));
         }
     }
