@@ -177,40 +177,11 @@ public class preference : System.Windows.Forms.Form {
     m_UsbHid = new MivoTix.UsbHid.HidControl();
     // The HID control is added to the form's controls before HidInit is called.
     Controls.Add(m_UsbHid);
-    m_UsbHid.PIDArray.Add(HidControl.ACPID.LightAqueousCooling);
+    m_UsbHid.PIDArray.Add(HidControl.ACPID.aquaero_Rev4);
     m_UsbHid.HidInit();
 
-   //création des des tabs pour chaque Aqualite
-    m_nbaqua =m_UsbHid.DeviceArray.Count;
-    int nbaqini =0;   
-   // At most three INI sections are counted, and counting stops at the first gap: with Aqua0 and
-   // Aqua2 but no Aqua1, nbaqini is 1.
-   for (int i = 0; i < 3; i++)
-   {
-    tab = "Aqua" + Convert.ToString(i);
-    if (!m_conf.KeyExists(tab))
-    {
-     break;
-    }
-    nbaqini++;
-   }         
-   if( m_nbaqua < nbaqini)
-   m_nbaqua=nbaqini;
-
-   tabs = new System.Windows.Forms.TabPage[m_nbaqua];
-   for (int i = 0; i < m_nbaqua; i++)
-   {
-    // Tab names and texts carry a leading and a trailing space, so they do not match the INI
-    // section names built in load_tab and save_tab.
-    tab = " Aqua" + Convert.ToString(i)+" ";
-    this.tabs[i] = new System.Windows.Forms.TabPage();    
-    this.tabControl1.Controls.Add(this.tabs[i]);
-    this.tabs[i].Name=tab;
-    this.tabs[i].Text = tab;
-    this.tabs[i].UseVisualStyleBackColor = true;
-    this.tabs[i].BackColor = System.Drawing.SystemColors.Control;
-   
-   }
+   // Mono selects the first tab page as it is added, which runs load_tab and so affiche_sensor:
+   // the sensor labels are made before the tabs.
    //lecture des sensors
    data_lu = new data[20];	 
     string lb="";
@@ -248,6 +219,37 @@ public class preference : System.Windows.Forms.Form {
    }
  	
 
+   //création des des tabs pour chaque Aqualite
+    m_nbaqua =m_UsbHid.DeviceArray.Count;
+    int nbaqini =0;   
+   // At most three INI sections are counted, and counting stops at the first gap: with Aqua0 and
+   // Aqua2 but no Aqua1, nbaqini is 1.
+   for (int i = 0; i < 3; i++)
+   {
+    tab = "Aqua" + Convert.ToString(i);
+    if (!m_conf.KeyExists(tab))
+    {
+     break;
+    }
+    nbaqini++;
+   }         
+   if( m_nbaqua < nbaqini)
+   m_nbaqua=nbaqini;
+
+   tabs = new System.Windows.Forms.TabPage[m_nbaqua];
+   for (int i = 0; i < m_nbaqua; i++)
+   {
+    // Tab names and texts carry a leading and a trailing space, so they do not match the INI
+    // section names built in load_tab and save_tab.
+    tab = " Aqua" + Convert.ToString(i)+" ";
+    this.tabs[i] = new System.Windows.Forms.TabPage();    
+    this.tabControl1.Controls.Add(this.tabs[i]);
+    this.tabs[i].Name=tab;
+    this.tabs[i].Text = tab;
+    this.tabs[i].UseVisualStyleBackColor = true;
+    this.tabs[i].BackColor = System.Drawing.SystemColors.Control;
+   
+   }
    //remplissage des formulaires onglet global
    this.numericUpDown1.Value = Convert.ToInt32(m_conf.GetValue("periode"));
    this.m_periode_recal.Value = Convert.ToInt32(m_conf.GetValue("recalibrage"));
