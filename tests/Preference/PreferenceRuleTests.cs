@@ -12,7 +12,7 @@ namespace Tests.Preference
 	}
 
 	// the rules under the jobs, on one preference started without lecture
-	[Collection("StandIn")]
+	[Collection("STANDIN_DIR")]
 	public class PreferenceRuleTests : IClassFixture<OnePreference>
 	{
 		readonly PrefRun p;

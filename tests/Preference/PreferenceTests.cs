@@ -7,7 +7,7 @@ namespace Tests.Preference
 {
 	// preference started as Program starts it, beside stand-in aquaero devices; the test plays
 	// lecture's side of the shared memory unless a real lecture runs.
-	[Collection("StandIn")]
+	[Collection("STANDIN_DIR")]
 	public class PreferenceJobTests
 	{
 		[Fact]

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests.Preference
 {
-	[Collection("StandIn")]
+	[Collection("STANDIN_DIR")]
 	public class PreferenceButtonTests
 	{
 		[Theory]
