@@ -7,37 +7,35 @@ using System.Windows.Forms;
 
 namespace Tests.Preference
 {
-	// Runs preference the way Program starts it, in an AppDomain of its own: Mono keeps a named mutex
-	// for as long as the domain that made it, so each start needs a new domain. The test thread drives
-	// the window through Invoke.
+	// Runs preference the way Program starts it, in a second AppDomain that stays loaded: Xlib's error
+	// handler is one for the process and Mono's WinForms sets it to a delegate of the domain that
+	// uses it. Mono frees the named mutex only when its Mutex is collected, so each run ends with a GC.
 	public sealed class App : IDisposable
 	{
-		readonly AppDomain domain;
+		static AppDomain domain;
 		public readonly PrefRun P;
 
 		public App(string workDir)
 		{
-			var setup = new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(typeof(PrefRun).Assembly.Location) };
-			domain = AppDomain.CreateDomain("preference", null, setup);
+			if (domain == null)
+				domain = AppDomain.CreateDomain("preference", null, new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(typeof(PrefRun).Assembly.Location) });
 			P = (PrefRun)domain.CreateInstanceFromAndUnwrap(typeof(PrefRun).Assembly.Location, typeof(PrefRun).FullName);
 			Environment.CurrentDirectory = workDir;
 			P.Run();
 		}
 
-		public void Dispose()
-		{
-			P.Stop();
-			AppDomain.Unload(domain);
-		}
+		public void Dispose() => P.Stop();
 	}
 
 	public class PrefRun : MarshalByRefObject
 	{
 		Thread ui;
 		bool done;
+		Form[] before;
 
 		public void Run()
 		{
+			before = Application.OpenForms.Cast<Form>().ToArray();
 			ui = new Thread(() => {
 				Thread.CurrentThread.CurrentUICulture = System.Globalization.CultureInfo.InvariantCulture;
 				Assembly.Load("preference").GetType("preference.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
@@ -58,7 +56,17 @@ namespace Tests.Preference
 			return null;
 		}
 
-		Form Main => Find(f => f.Name == "preference");
+		// this run's window, once its Load has run to the end (which starts timer1)
+		Form Main
+		{
+			get
+			{
+				Form m = Find(f => f.Name == "preference" && !before.Contains(f) && f.IsHandleCreated);
+				for (int i = 0; i < 100 && !(bool)m.Invoke((Func<bool>)(() => ((System.Windows.Forms.Timer)Ctl(m, "timer1")).Enabled)); i++)
+					Thread.Sleep(50);
+				return m;
+			}
+		}
 
 		// runs on the window's thread, after its Load
 		object Do(Func<Form, object> f) { var m = Main; return m.Invoke(f, m); }
@@ -99,6 +107,8 @@ namespace Tests.Preference
 				try { Do(m => { m.Close(); return null; }); } catch (Exception) { }
 				Ended();
 			}
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
 		}
 	}
 }

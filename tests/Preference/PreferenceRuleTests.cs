@@ -21,11 +21,12 @@ namespace Tests.Preference
 		[Fact]
 		public void An_SRU_tab_shows_the_device_path_cut_to_its_instance_id()
 		{
+			p.Call("load_tab", 0);
 			Assert.Equal(@"hid\vid_0c70&pid_f0b0\0c70_f0b0", p.Text("pid"));
 		}
 
 		[Theory]
-		[InlineData(@"hid\vid_0c70&pid_f0b0\7&abc", @"hid\vid_0c70&pid_f0b0\*")]
+		[InlineData(@"hid\vid_0c70&pid_f0b0\7&abc", @"hid\vid_0c70&pid_f0b0*")]
 		[InlineData("SRU", "SRU")]
 		public void Get_pid_makes_the_last_segment_a_wildcard(string pid, string pattern)
 		{

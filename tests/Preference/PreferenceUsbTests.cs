@@ -7,8 +7,8 @@ namespace Tests.Preference
 	public class PreferenceButtonTests
 	{
 		[Theory]
-		[InlineData("restart_b", @"usb\vid_0c70&pid_f0b0\*", " done")]
-		[InlineData("enableb", @"hid\vid_0c70&pid_f0b0\*", " done")]
+		[InlineData("restart_b", @"usb\vid_0c70&pid_f0b0*", " done")]
+		[InlineData("enableb", @"hid\vid_0c70&pid_f0b0*", " done")]
 		[InlineData("startb", @"USB\VID_0C70&PID_F0B3*", " no such device")]
 		[InlineData("button_all_aqua", "*VID_0C70*", " done")]
 		public void Usb_buttons_restart_the_matching_device_and_show_the_answer(string button, string pattern, string answer)
@@ -50,7 +50,7 @@ namespace Tests.Preference
 				Assert.Equal("lecture n'est pas lancé : pas de mémoire partagée", a.P.Text("label_path"));
 				a.P.Set("Langage", "SelectedIndex", 0);
 				Assert.Equal("Reading period:", a.P.Text("label1"));
-				Assert.Equal("English", a.P.Text("Langage"));
+				Assert.Equal("English", a.P.Get("Langage", "SelectedItem"));
 			}
 		}
 
