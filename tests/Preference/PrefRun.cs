@@ -15,13 +15,18 @@ namespace Tests.Preference
 		static AppDomain domain;
 		public readonly PrefRun P;
 
-		public App(string workDir)
+		public static T New<T>()
 		{
 			if (domain == null)
 				domain = AppDomain.CreateDomain("preference", null, new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(typeof(PrefRun).Assembly.Location) });
-			P = (PrefRun)domain.CreateInstanceFromAndUnwrap(typeof(PrefRun).Assembly.Location, typeof(PrefRun).FullName);
+			return (T)domain.CreateInstanceFromAndUnwrap(typeof(T).Assembly.Location, typeof(T).FullName);
+		}
+
+		public App(string workDir, string program = "preference")
+		{
+			P = New<PrefRun>();
 			Environment.CurrentDirectory = workDir;
-			P.Run();
+			P.Run(program);
 		}
 
 		public void Dispose() => P.Stop();
@@ -32,13 +37,15 @@ namespace Tests.Preference
 		Thread ui;
 		bool done;
 		Form[] before;
+		string name;
 
-		public void Run()
+		public void Run(string program)
 		{
+			name = program;
 			before = Application.OpenForms.Cast<Form>().ToArray();
 			ui = new Thread(() => {
 				Thread.CurrentThread.CurrentUICulture = System.Globalization.CultureInfo.InvariantCulture;
-				Assembly.Load("preference").GetType("preference.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+				Assembly.Load(program).GetType(program + ".Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
 				done = true;
 			});
 			ui.SetApartmentState(ApartmentState.STA);
@@ -61,7 +68,7 @@ namespace Tests.Preference
 		{
 			get
 			{
-				Form m = Find(f => f.Name == "preference" && !before.Contains(f) && f.IsHandleCreated);
+				Form m = Find(f => f.Name == name && !before.Contains(f) && f.IsHandleCreated);
 				for (int i = 0; i < 100 && !(bool)m.Invoke((Func<bool>)(() => ((System.Windows.Forms.Timer)Ctl(m, "timer1")).Enabled)); i++)
 					Thread.Sleep(50);
 				return m;
@@ -143,6 +150,27 @@ namespace Tests.Preference
 
 		public string Ini => Path.Combine(Dir, "Aqualite.ini");
 
+		// preference.exe and what it needs, beside Aqualite.ini as they are shipped
+		public void Ship()
+		{
+			string bin = Path.GetDirectoryName(typeof(World).Assembly.Location);
+			foreach (string f in Directory.GetFiles(bin))
+				if (Path.GetFileName(f).StartsWith("preference.exe") || f.EndsWith(".so") || (f.EndsWith(".dll") && !Path.GetFileName(f).StartsWith("Tests")))
+					File.Copy(f, Path.Combine(Dir, Path.GetFileName(f)));
+		}
+
+		// ends the programs started with this world's STANDIN_DIR
+		public void KillStarted(string exe)
+		{
+			foreach (string d in Directory.GetDirectories("/proc"))
+				try
+				{
+					if (File.ReadAllText(d + "/cmdline").Contains(exe) && File.ReadAllText(d + "/environ").Contains("STANDIN_DIR=" + StandIn + "\0"))
+						System.Diagnostics.Process.GetProcessById(int.Parse(Path.GetFileName(d))).Kill();
+				}
+				catch (Exception) { }
+		}
+
 		// aquaero input report (see aquaero_Rev4): id 0, temperatures 1..6 from t by steps of 1.5 °c,
 		// fan rpm 1000..1003 and sensor names "Temp1".."Temp6"
 		public static string Report(double t)
@@ -180,9 +208,17 @@ namespace Tests.Preference
 namespace Tests.Preference
 {
 	// A hidden window that records the command of every registered message it gets, as lecture's
-	// WndProc reads them.
-	public sealed class Receiver : IDisposable
+	// WndProc reads them. It lives in preference's domain: Mono's WinForms posts the completions of
+	// every thread of a domain through a control of the first thread that used WinForms there.
+	public sealed class Receiver : MarshalByRefObject, IDisposable
 	{
+		public static Receiver Start()
+		{
+			var r = App.New<Receiver>();
+			r.Run();
+			return r;
+		}
+
 		class W : Form
 		{
 			public int Id;
@@ -196,9 +232,9 @@ namespace Tests.Preference
 		}
 
 		W w;
-		readonly Thread t;
+		Thread t;
 
-		public Receiver()
+		public void Run()
 		{
 			var ready = new ManualResetEvent(false);
 			t = new Thread(() => {

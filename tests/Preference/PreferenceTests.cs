@@ -92,7 +92,7 @@ namespace Tests.Preference
 		public void Edits_are_kept_per_tab_and_Apply_writes_the_ini_and_sends_1()
 		{
 			using (var w = new World(devices: 2, sections: 2))
-			using (var r = new Receiver())
+			using (var r = Receiver.Start())
 			{
 				w.Lecture();
 				using (var a = new App(w.Dir))
@@ -119,7 +119,7 @@ namespace Tests.Preference
 		public void Ok_saves_and_Cancel_does_not_and_both_close(string button, int command, bool saved)
 		{
 			using (var w = new World())
-			using (var r = new Receiver())
+			using (var r = Receiver.Start())
 			{
 				w.Lecture();
 				using (var a = new App(w.Dir))
@@ -140,7 +140,7 @@ namespace Tests.Preference
 		public void Recalibrate_Stop_and_Start_send_their_command(string button, int command)
 		{
 			using (var w = new World())
-			using (var r = new Receiver())
+			using (var r = Receiver.Start())
 			{
 				w.Lecture();
 				using (var a = new App(w.Dir))
@@ -148,6 +148,27 @@ namespace Tests.Preference
 					a.P.Click(button);
 					Assert.Equal(new[] { command }, r.Commands(1));
 				}
+			}
+		}
+	
+		[Fact]
+		public void Lecture_tray_item_Option_starts_preference_which_writes_its_window()
+		{
+			using (var w = new World())
+			{
+				w.Ship();
+				try
+				{
+					using (var l = new App(w.Dir, "lecture"))
+					{
+						l.P.Call("menu_pref", null, EventArgs.Empty);
+						var h = new object[] { 0u };
+						for (int i = 0; i < 100 && (uint)h[0] == 0; i++, Thread.Sleep(100))
+							World.Shm("dll_lire_hwnd_shm", h);
+						Assert.NotEqual(0u, h[0]);
+					}
+				}
+				finally { w.KillStarted("preference.exe"); }
 			}
 		}
 	}
