@@ -44,7 +44,7 @@ namespace Tests.Preference
 			name = program;
 			before = Application.OpenForms.Cast<Form>().ToArray();
 			ui = new Thread(() => {
-				Thread.CurrentThread.CurrentUICulture = System.Globalization.CultureInfo.InvariantCulture;
+				Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = System.Globalization.CultureInfo.InvariantCulture;
 				Assembly.Load(program).GetType(program + ".Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
 				done = true;
 			});
@@ -76,7 +76,8 @@ namespace Tests.Preference
 		}
 
 		// runs on the window's thread, after its Load
-		object Do(Func<Form, object> f) { var m = Main; return m.Invoke(f, m); }
+		// the caller's culture must not flow in: the window runs in the language it chose
+		object Do(Func<Form, object> f) { var m = Main; using (ExecutionContext.SuppressFlow()) return m.Invoke(f, m); }
 
 		public object Get(string control, string property) => Do(m => { var c = Ctl(m, control); return c.GetType().GetProperty(property).GetValue(c); });
 		public string Text(string control) => (string)Get(control, "Text");
@@ -84,7 +85,13 @@ namespace Tests.Preference
 		public object Call(string method, params object[] args) => Do(m => m.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(m, args));
 
 		// a click that may open a modal box: posted, not waited for
-		public void Click(string control) { var m = Main; m.BeginInvoke((Action)(() => ((Button)Ctl(m, control)).PerformClick())); Thread.Sleep(200); }
+		public void Click(string control)
+		{
+			var m = Main;
+			using (ExecutionContext.SuppressFlow())
+				m.BeginInvoke((Action)(() => ((Button)Ctl(m, control)).PerformClick()));
+			Thread.Sleep(200);
+		}
 
 		// the form, one of its fields (controls, timers) or a control it made at run time
 		static object Ctl(Form m, string n) => n == m.Name ? m : m.GetType().GetField(n, BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(m) ?? m.Controls.Find(n, true)[0];
@@ -233,6 +240,7 @@ namespace Tests.Preference
 
 		W w;
 		Thread t;
+		readonly ApplicationContext loop = new ApplicationContext();
 
 		public void Run()
 		{
@@ -243,9 +251,10 @@ namespace Tests.Preference
 				w.Id = (int)s.GetType().GetField("registrer").GetValue(s);
 				IntPtr h = w.Handle;
 				ready.Set();
-				Application.Run();
+				Application.Run(loop);
 			});
 			t.SetApartmentState(ApartmentState.STA);
+			t.IsBackground = true;
 			t.Start();
 			ready.WaitOne();
 		}
@@ -263,8 +272,7 @@ namespace Tests.Preference
 
 		public void Dispose()
 		{
-			w.Invoke((Action)(() => { w.Dispose(); Application.ExitThread(); }));
-			t.Join(5000);
+			w.Invoke((Action)(() => { w.Dispose(); loop.ExitThread(); }));
 		}
 	}
 }
