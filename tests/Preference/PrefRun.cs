@@ -75,8 +75,8 @@ namespace Tests.Preference
 			}
 		}
 
-		// runs on the window's thread, after its Load
-		// the caller's culture must not flow in: the window runs in the language it chose
+		// runs on the window's thread, after its Load; the caller's culture must not flow in, the
+		// window runs in the language it chose
 		object Do(Func<Form, object> f) { var m = Main; using (ExecutionContext.SuppressFlow()) return m.Invoke(f, m); }
 
 		public object Get(string control, string property) => Do(m => { var c = Ctl(m, control); return c.GetType().GetProperty(property).GetValue(c); });
@@ -125,10 +125,7 @@ namespace Tests.Preference
 			GC.WaitForPendingFinalizers();
 		}
 	}
-}
 
-namespace Tests.Preference
-{
 	// A stand-in world in a temp folder: Aqualite.ini, $STANDIN_DIR with aquaero devices and the CPU
 	// file; the test can play lecture's side of the shared memory (Dcl of preference.exe).
 	public sealed class World : IDisposable
@@ -210,13 +207,11 @@ namespace Tests.Preference
 			try { Directory.Delete(Dir, true); } catch (IOException) { }
 		}
 	}
-}
 
-namespace Tests.Preference
-{
 	// A hidden window that records the command of every registered message it gets, as lecture's
-	// WndProc reads them. It lives in preference's domain: Mono's WinForms posts the completions of
-	// every thread of a domain through a control of the first thread that used WinForms there.
+	// WndProc reads them. It lives in preference's domain: Mono's WinForms posts the async completions
+	// of every thread of a domain through a control of the first thread that used WinForms there, so
+	// an ended receiver thread in the tests' domain would swallow those of later tests.
 	public sealed class Receiver : MarshalByRefObject, IDisposable
 	{
 		public static Receiver Start()

@@ -36,7 +36,7 @@ namespace Tests.Preference
 		}
 
 		[Fact]
-		public void Start_beside_lecture_writes_its_window_and_shows_one_tab_per_device()
+		public void Start_with_the_shared_memory_writes_its_window_reads_the_ini_of_its_path_and_shows_a_tab_per_device()
 		{
 			using (var w = new World(devices: 2, sections: 1))
 			{
