@@ -15,16 +15,16 @@ public class AboutBox1 : System.Windows.Forms.Form {
 
      Label info = new Label();
      info.Location = new Point(12, 12);
-     info.Size = new Size(316, 110);
+     info.Size = new Size(316, 150);
      info.Text = product + "\n\nVersion " + a.GetName().Version + "\n\n" + copyright + "\n\n" + description;
 
      Button ok = new Button();
      ok.Text = "OK";
      ok.DialogResult = DialogResult.OK;
-     ok.Location = new Point(253, 130);
+     ok.Location = new Point(253, 170);
 
      this.Text = product;
-     this.ClientSize = new Size(340, 165);
+     this.ClientSize = new Size(340, 205);
      this.FormBorderStyle = FormBorderStyle.FixedDialog;
      this.MaximizeBox = false;
      this.MinimizeBox = false;
