@@ -161,6 +161,9 @@ namespace Tests.Preference
 				{
 					using (var l = new App(w.Dir, "lecture"))
 					{
+						// lecture in this process publishes the test host's folder: the shipped one instead
+						l.P.Text("lecture");
+						World.Shm("dll_ecrire_path_shm", w.Dir);
 						l.P.Call("menu_pref", null, EventArgs.Empty);
 						var h = new object[] { 0u };
 						for (int i = 0; i < 100 && (uint)h[0] == 0; i++, Thread.Sleep(100))
