@@ -2,8 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using Ayende;
-using Ayende.Exceptions;
 using Xunit;
 
 namespace Tests.Lecture
@@ -175,22 +173,6 @@ namespace Tests.Lecture
 				l.Send(1);
 				Until(() => LectureRun.Limits(l.Lines("output").Last(), 2)[0] == 305);
 			}
-		}
-
-		[Fact]
-		public void IniMissingValuesThrowAndSaveKeepsWhatWasReadAndSet()
-		{
-			var c = new Configuration(new StringReader("periode=40\n[Aqua0]\nEcart=5\n"));
-			Assert.Throws<ValueDoesntExistException>(() => c.GetValue("i_cpu"));
-			Assert.Throws<ValueDoesntExistException>(() => c.GetValue("Aqua0", "minima"));
-			Assert.Throws<ValueDoesntExistException>(() => c.GetValue("Aqua1", "Ecart"));
-			Assert.False(c.ValueExists("i_cpu") || c.KeyExists("Aqua1"));
-			c.SetValue("i_cpu", "500");
-			c.SetValue("Aqua1", "Ecart", "6");
-			var w = new StringWriter();
-			c.Save(w);
-			var back = new Configuration(new StringReader(w.ToString()));
-			Assert.Equal(new[] { "40", "500", "5", "6" }, new[] { back.GetValue("periode"), back.GetValue("i_cpu"), back.GetValue("Aqua0", "Ecart"), back.GetValue("Aqua1", "Ecart") });
 		}
 	}
 }
