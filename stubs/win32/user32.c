@@ -82,17 +82,6 @@ BOOL PostMessage(uintptr_t hwnd, unsigned msg, uintptr_t wp, uintptr_t lp)
 	pthread_mutex_unlock(&xlock);
 	return TRUE;
 }
-BOOL PostMessageA(uintptr_t, unsigned, uintptr_t, uintptr_t) __attribute__((alias("PostMessage")));
-BOOL PostMessageW(uintptr_t, unsigned, uintptr_t, uintptr_t) __attribute__((alias("PostMessage")));
-
-/* The message is posted: no result comes back across X. */
-intptr_t SendMessage(uintptr_t hwnd, unsigned msg, uintptr_t wp, uintptr_t lp)
-{
-	PostMessage(hwnd, msg, wp, lp);
-	return 0;
-}
-intptr_t SendMessageA(uintptr_t, unsigned, uintptr_t, uintptr_t) __attribute__((alias("SendMessage")));
-intptr_t SendMessageW(uintptr_t, unsigned, uintptr_t, uintptr_t) __attribute__((alias("SendMessage")));
 
 /* The same id for the same name in every process of the display: the X atom of the name. */
 unsigned RegisterWindowMessage(const char *name)
@@ -102,17 +91,6 @@ unsigned RegisterWindowMessage(const char *name)
 		id = 0xC000 + XInternAtom(dpy, name, False) % 0x4000;
 	pthread_mutex_unlock(&xlock);
 	return id;
-}
-unsigned RegisterWindowMessageA(const char *) __attribute__((alias("RegisterWindowMessage")));
-
-unsigned RegisterWindowMessageW(const uint16_t *name)
-{
-	char s[256];
-	int i;
-	for (i = 0; name[i] && i < 255; i++)
-		s[i] = name[i] < 128 ? name[i] : '?';
-	s[i] = 0;
-	return RegisterWindowMessage(s);
 }
 
 /* raises the form's top-level X window */
