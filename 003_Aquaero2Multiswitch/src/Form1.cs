@@ -1013,6 +1013,7 @@ namespace Aquaero2Multiswitch
 
             UsbHid.HidShutdown();
 
+            notifyIcon1.Visible = false;
             Application.Exit();
         }
 

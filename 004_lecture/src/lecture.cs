@@ -501,6 +501,7 @@ namespace lecture
 		{
 			ecrire_lecture_bidon();
 			AquaeroMem.Dcl.dll_shutdown();
+			notifyIcon1.Visible = false;
 			Application.Exit();;
 		}
 		//+++++++++++++++
