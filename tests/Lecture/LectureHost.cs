@@ -266,6 +266,7 @@ class P { static void Main(string[] a) {
 		[DllImport("libX11")] static extern byte XKeysymToKeycode(IntPtr d, ulong keysym);
 		[DllImport("libX11")] static extern ulong XInternAtom(IntPtr d, string name, bool only);
 		[DllImport("libX11")] static extern int XWarpPointer(IntPtr d, ulong src, ulong dest, int sx, int sy, uint sw, uint sh, int x, int y);
+		[DllImport("libX11")] static extern bool XTranslateCoordinates(IntPtr d, ulong src, ulong dest, int x, int y, out int rx, out int ry, out ulong child);
 
 		/// <summary>The windows under of (the top-level ones by default); a form's client window is the child of its top-level one.</summary>
 		public static List<Win> TopLevel(IntPtr d, ulong of = 0)
@@ -300,6 +301,11 @@ class P { static void Main(string[] a) {
 			BitConverter.GetBytes(XDefaultRootWindow(d)).CopyTo(e, 40);
 			BitConverter.GetBytes(x).CopyTo(e, 64);
 			BitConverter.GetBytes(y).CopyTo(e, 68);
+			// x, y on the root window: a tray menu finds its item by these
+			int rx, ry; ulong child;
+			XTranslateCoordinates(d, w, XDefaultRootWindow(d), x, y, out rx, out ry, out child);
+			BitConverter.GetBytes(rx).CopyTo(e, 72);
+			BitConverter.GetBytes(ry).CopyTo(e, 76);
 			BitConverter.GetBytes(detail).CopyTo(e, 84);
 			BitConverter.GetBytes(1).CopyTo(e, 88);
 			XSendEvent(d, w, true, mask, e);

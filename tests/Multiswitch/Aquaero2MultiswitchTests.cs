@@ -1,10 +1,12 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Aquaero2Multiswitch;
+using Tests.Lecture;
 using Xunit;
 
 namespace Tests.Multiswitch
@@ -12,9 +14,11 @@ namespace Tests.Multiswitch
     /// <summary>
     /// Runs Form1 as Program does (new Form1, Application.Run) on its own STA thread, with stand-in
     /// devices and settings.ini in a temp folder that is STANDIN_DIR and the working directory.
+    /// Beenden, whose Application.Exit ends the WinForms of its process, runs in Aquaero2Multiswitch.exe
+    /// on a display of its own.
     /// </summary>
     [Collection("STANDIN_DIR")]
-    public class Aquaero2MultiswitchTests : IDisposable
+    public class Aquaero2MultiswitchTests : IDisposable, IClassFixture<LectureDisplay>
     {
         const string Settings = "[Autostart]\n{0}\n[RaumTemp]\n25\n1\n1\n[WasserTemp]\n35\n2\n2\n"
             + "[FuellstandHalbVoll]\n50\n3\n[FuellstandVoll]\n90\n4\n[Durchfluss]\n100\n5\n"
@@ -22,6 +26,7 @@ namespace Tests.Multiswitch
 
         readonly string dir = Path.Combine(Path.GetTempPath(), "a2m-" + Guid.NewGuid().ToString("N"));
         readonly string oldDir = Environment.CurrentDirectory;
+        readonly LectureDisplay display;
         Form1 form;
         Thread ui;
 
@@ -30,8 +35,9 @@ namespace Tests.Multiswitch
         // that ends with the test.
         static Aquaero2MultiswitchTests() { new WindowsFormsSynchronizationContext(); }
 
-        public Aquaero2MultiswitchTests()
+        public Aquaero2MultiswitchTests(LectureDisplay display)
         {
+            this.display = display;
             Directory.CreateDirectory(dir);
             Environment.SetEnvironmentVariable("STANDIN_DIR", dir);
             Environment.CurrentDirectory = dir;
@@ -90,12 +96,40 @@ namespace Tests.Multiswitch
                 form.Load += (s, e) => loaded.Set();
                 Application.Run(form);
             });
-            // A background thread: under Mono, Application.Exit (Beenden) does not always end the
-            // loop of a Form1 that is not on the process's first window thread.
+            // A background thread: a loop that does not end does not hold the test host.
             ui.IsBackground = true;
             ui.SetApartmentState(ApartmentState.STA);
             ui.Start();
             Assert.True(loaded.WaitOne(20000), "Form1 did not load");
+        }
+
+        /// <summary>Aquaero2Multiswitch.exe started by mono as a user starts it, quit from its tray menu
+        /// (right click on the icon, then Beenden, the fourth item) once it writes its outputs.</summary>
+        void RunAndQuit(string ini)
+        {
+            File.WriteAllText("settings.ini", ini);
+            var info = new ProcessStartInfo("mono", "\"" + typeof(Form1).Assembly.Location + "\"") { UseShellExecute = false, WorkingDirectory = dir };
+            info.EnvironmentVariables["DISPLAY"] = display.Name;
+            using (Process p = Process.Start(info))
+            {
+                Assert.True(Until(() => File.Exists(Output)), "no outputs written");
+                File.Delete("settings.ini");
+                X.Win menu = null;
+                Assert.True(Until(() =>
+                {
+                    menu = X.TopLevel(display.Dpy).FirstOrDefault(w => w.Mapped && w.Height > 60);
+                    if (menu == null)
+                        foreach (var w in X.TopLevel(display.Dpy))
+                            foreach (var c in X.TopLevel(display.Dpy, w.Id))
+                                X.Post(display.Dpy, c.Id, 0x400, 0x205);
+                    return menu != null;
+                }), "no tray menu");
+                X.Click(display.Dpy, X.TopLevel(display.Dpy, menu.Id)[0].Id, 20, 3 * 22 + 11);
+                bool ended = p.WaitForExit(10000);
+                if (!ended)
+                    p.Kill();
+                Assert.True(ended, "Beenden did not end the program");
+            }
         }
 
         void On(Action a) { form.Invoke(a); }
@@ -173,10 +207,15 @@ namespace Tests.Multiswitch
         {
             Devices(200, 300, 40, 15000);
             string text = string.Format(Settings, autostart, "1").Replace("25\n1\n1\n", "12\n3\n7\n").Replace("\n100\n5\n", "\n222\n8\n");
-            Run(text);
-            File.Delete("settings.ini");
-            if (item != null) Click(item); else On(() => form.Close());
-            Assert.True(item != null || ui.Join(10000));
+            if (item != null)
+                RunAndQuit(text);
+            else
+            {
+                Run(text);
+                File.Delete("settings.ini");
+                On(() => form.Close());
+                Assert.True(ui.Join(10000));
+            }
             Assert.True(Until(() => File.Exists("settings.ini") && File.ReadAllText("settings.ini").Replace("\r\n", "\n") == text));
         }
 

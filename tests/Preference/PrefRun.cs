@@ -106,8 +106,10 @@ namespace Tests.Preference
 			string text = (string)m.Invoke((Func<string>)(() => form == "MessageBoxForm" ? (string)m.GetType().GetField("msgbox_text", flags).GetValue(m) : m.Controls[0].Text));
 			Button b = (Button)m.Invoke((Func<Button>)(() => form == "MessageBoxForm" ? ((Button[])m.GetType().GetField("buttons", flags).GetValue(m))[0] : (Button)m.Controls[1]));
 			m.BeginInvoke((Action)(() => b.PerformClick()));
-			for (int i = 0; i < 100 && Application.OpenForms.Cast<Form>().Contains(m); i++)
-				Thread.Sleep(50);
+			// OpenForms may change while it is read here, off the forms' threads
+			for (int i = 0; i < 100; i++, Thread.Sleep(50))
+				try { if (!Application.OpenForms.Cast<Form>().Contains(m)) break; }
+				catch (InvalidOperationException) { }
 			Thread.Sleep(100);
 			return text;
 		}
