@@ -117,7 +117,7 @@ namespace Tests.Multiswitch
                 X.Win menu = null;
                 Assert.True(Until(() =>
                 {
-                    menu = X.TopLevel(display.Dpy).FirstOrDefault(w => w.Mapped && w.Height > 60);
+                    menu = X.TopLevel(display.Dpy).FirstOrDefault(w => w.Mapped && w.Height > 60 && w.Height < 100);
                     if (menu == null)
                         foreach (var w in X.TopLevel(display.Dpy))
                             foreach (var c in X.TopLevel(display.Dpy, w.Id))
