@@ -210,15 +210,10 @@ class P { static void Main(string[] a) {
 				X.Key(d.Dpy, w.Id, 0xff0d);
 		}
 
-		/// <summary>Clicks the tray menu item at y (Option 13, Stop/Start 41, Quit 63), the way the shell reports a right click.</summary>
+		/// <summary>Clicks the tray menu item at y (Option 13, Stop/Start 41, Quit 63).</summary>
 		public void Tray(int y)
 		{
-			foreach (var w in X.TopLevel(d.Dpy))
-				foreach (var c in X.TopLevel(d.Dpy, w.Id))
-					X.Post(d.Dpy, c.Id, 0x400, 0x205);
-			X.Win menu = null;
-			Until(() => (menu = Shown().FirstOrDefault(w => w.Height > 60 && w.Height < 100)) != null);
-			X.Click(d.Dpy, X.TopLevel(d.Dpy, menu.Id)[0].Id, 20, y);
+			X.Tray(d.Dpy, y);
 		}
 
 		public void Dispose()
@@ -325,6 +320,23 @@ class P { static void Main(string[] a) {
 			Input(d, w, 4, 1, x, y, 4);
 			Thread.Sleep(100);
 			Input(d, w, 5, 1, x, y, 8);
+		}
+
+		/// <summary>Right-clicks the tray icon, the way the shell reports it, until the tray menu (60 to 100
+		/// pixels high) is shown, then clicks the menu's item at y.</summary>
+		public static void Tray(IntPtr d, int y, int seconds = 30)
+		{
+			Win menu = null;
+			LectureRun.Until(() =>
+			{
+				menu = TopLevel(d).FirstOrDefault(w => w.Mapped && w.Height > 60 && w.Height < 100);
+				if (menu == null)
+					foreach (var w in TopLevel(d))
+						foreach (var c in TopLevel(d, w.Id))
+							Post(d, c.Id, 0x400, 0x205);
+				return menu != null;
+			}, seconds);
+			Click(d, TopLevel(d, menu.Id)[0].Id, 20, y);
 		}
 
 		/// <summary>A message posted to a window, as Mono's WinForms receives PostMessage.</summary>

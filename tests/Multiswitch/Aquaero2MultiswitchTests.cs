@@ -114,17 +114,7 @@ namespace Tests.Multiswitch
             {
                 Assert.True(Until(() => File.Exists(Output)), "no outputs written");
                 File.Delete("settings.ini");
-                X.Win menu = null;
-                Assert.True(Until(() =>
-                {
-                    menu = X.TopLevel(display.Dpy).FirstOrDefault(w => w.Mapped && w.Height > 60 && w.Height < 100);
-                    if (menu == null)
-                        foreach (var w in X.TopLevel(display.Dpy))
-                            foreach (var c in X.TopLevel(display.Dpy, w.Id))
-                                X.Post(display.Dpy, c.Id, 0x400, 0x205);
-                    return menu != null;
-                }), "no tray menu");
-                X.Click(display.Dpy, X.TopLevel(display.Dpy, menu.Id)[0].Id, 20, 3 * 22 + 11);
+                X.Tray(display.Dpy, 3 * 22 + 11, 10);
                 bool ended = p.WaitForExit(10000);
                 if (!ended)
                     p.Kill();

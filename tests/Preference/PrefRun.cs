@@ -42,7 +42,7 @@ namespace Tests.Preference
 		public void Run(string program)
 		{
 			name = program;
-			before = Application.OpenForms.Cast<Form>().ToArray();
+			before = Open();
 			ui = new Thread(() => {
 				Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = System.Globalization.CultureInfo.InvariantCulture;
 				Assembly.Load(program).GetType(program + ".Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
@@ -52,12 +52,20 @@ namespace Tests.Preference
 			ui.Start();
 		}
 
+		// the open forms; OpenForms may change while it is read here, off the forms' threads
+		static Form[] Open()
+		{
+			while (true)
+				try { return Application.OpenForms.Cast<Form>().ToArray(); }
+				catch (InvalidOperationException) { }
+		}
+
 		Form Find(Func<Form, bool> f)
 		{
 			for (int i = 0; i < 200 && !done; i++)
 			{
-				try { var x = Application.OpenForms.Cast<Form>().FirstOrDefault(f); if (x != null) return x; }
-				catch (InvalidOperationException) { }
+				var x = Open().FirstOrDefault(f);
+				if (x != null) return x;
 				Thread.Sleep(50);
 			}
 			return null;
@@ -106,10 +114,8 @@ namespace Tests.Preference
 			string text = (string)m.Invoke((Func<string>)(() => form == "MessageBoxForm" ? (string)m.GetType().GetField("msgbox_text", flags).GetValue(m) : m.Controls[0].Text));
 			Button b = (Button)m.Invoke((Func<Button>)(() => form == "MessageBoxForm" ? ((Button[])m.GetType().GetField("buttons", flags).GetValue(m))[0] : (Button)m.Controls[1]));
 			m.BeginInvoke((Action)(() => b.PerformClick()));
-			// OpenForms may change while it is read here, off the forms' threads
-			for (int i = 0; i < 100; i++, Thread.Sleep(50))
-				try { if (!Application.OpenForms.Cast<Form>().Contains(m)) break; }
-				catch (InvalidOperationException) { }
+			for (int i = 0; i < 100 && Open().Contains(m); i++)
+				Thread.Sleep(50);
 			Thread.Sleep(100);
 			return text;
 		}
