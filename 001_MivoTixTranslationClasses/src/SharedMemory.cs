@@ -83,11 +83,12 @@ namespace MivoTix.TranslationClasses
 		{
 			UnmapViewOfFile(SharePoint);
 			CloseHandle(FileHandle);
+			GC.SuppressFinalize(this);
 		}
 
 		/// <summary>
 		/// The finalizer releases the view and the mapping handle if Close was not called
-		/// explicitly.
+		/// explicitly; Close takes the object off the finalizer queue, so they are released once.
 		/// </summary>
 		~SharedMemory()
 		{

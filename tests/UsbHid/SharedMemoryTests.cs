@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using MivoTix.TranslationClasses;
 using MivoTix.UsbHid;
@@ -37,6 +38,31 @@ namespace Tests.UsbHid
 			Assert.False(writer.DataExists);
 			writer.Close();
 			reader.Close();
+		}
+
+		[Fact]
+		public void AClosedInstanceLeftToTheFinalizerKeepsTheNextOnesView()
+		{
+			WeakReference closed = OpenAndClose();
+			SharedMemory next = new SharedMemory();
+			Assert.True(next.Open("MivoTixSharedMemoryTest", Size));
+			for (int i = 0; i < 10 && closed.IsAlive; i++)
+			{
+				GC.Collect();
+				GC.WaitForPendingFinalizers();
+			}
+			next.ResetMemory();
+			Assert.False(next.DataExists);
+			next.Close();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static WeakReference OpenAndClose()
+		{
+			SharedMemory first = new SharedMemory();
+			Assert.True(first.Open("MivoTixSharedMemoryTest", Size));
+			first.Close();
+			return new WeakReference(first);
 		}
 
 		[Fact]
