@@ -141,9 +141,8 @@ namespace MivoTix.TranslationClasses
 			public double GetCurrentMeasurePoint(int time)
 			{
 				double result = 0;
-				// The quotient is computed in integer arithmetic before it is stored as a double,
-				// so the fraction is dropped; a raw 3000 gives 500, and 1000 / 500 gives 2.
-				result = F_TIMER_PUMP/time;
+				// A raw 3000 gives 500, and 1000 / 500 gives 2.
+				result = (double)F_TIMER_PUMP/time;
 				result = 1000 * (1 / result);
 				return result;
 			}
@@ -2059,7 +2058,7 @@ namespace MivoTix.TranslationClasses
 				int result = 0;
 				double temp = rpm;
 				temp = (1 / temp) * F_TIMER_RPM/ 9.9 * 60;
-				result = (int)temp;
+				result = rpm == 0 ? 0 : (int)temp;
 				return result;
 			}
 			/// <summary>
@@ -2074,7 +2073,7 @@ namespace MivoTix.TranslationClasses
 				temp /= 60;
 				temp *= 9.9;
 				double temp1 = F_TIMER_RPM / temp;
-				result = (int)temp1;
+				result = rpm == 0 ? 0 : (int)temp1;
 				return result;
 			}
 			#endregion

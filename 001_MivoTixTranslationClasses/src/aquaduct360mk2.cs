@@ -661,7 +661,7 @@ namespace MivoTix.TranslationClasses
             /// Reads a pump firmware file laid out as a 64-byte hash followed by the encrypted
             /// image. It decrypts the image into a buffer of fixed size 0x1C00 (7168 bytes) and
             /// returns that buffer only when its SHA-512 hash matches the stored one. It returns
-            /// null when the file is shorter than 64 bytes or the hashes differ.
+            /// null when the file is shorter than 64 bytes, cannot be decrypted or the hashes differ.
             /// </summary>
             private byte[] FlashDecryptFirmware(string firmwareFile, byte[] iv, byte[] key)
             {
@@ -694,6 +694,10 @@ namespace MivoTix.TranslationClasses
                     // error, dateigröße zu klein
                     return null;
                 }
+                finally
+                {
+                    fileReader.Close();
+                }
 
                 // Crypto Stream
                 SymmetricAlgorithm encryptAlg = SymmetricAlgorithm.Create();
@@ -703,12 +707,22 @@ namespace MivoTix.TranslationClasses
 
                 // Encryption type is AES256, initialised with the key and initial vector
                 encryptAlg.KeySize = 256;
+                // The image is stored without padding, so every block comes out of TransformBlock.
+                encryptAlg.Padding = PaddingMode.None;
 
                 // tranformblock does not do structural transform as wwell, have to do this manually
                 decryptor = encryptAlg.CreateDecryptor(key, iv);
 
                 // filesize minus 64 because authentification hash is not unencrypted, will be replaced by hash genuerated from outBotText
-                decryptor.TransformBlock(inTextBytes, 0, (int)info.Length - 64, outBotText, 0);
+                // A length that is no whole number of blocks or exceeds outBotText throws.
+                try
+                {
+                    decryptor.TransformBlock(inTextBytes, 0, (int)info.Length - 64, outBotText, 0);
+                }
+                catch
+                {
+                    return null;
+                }
                 // Finished decryting
 
                 // Verify Hash
@@ -3538,11 +3552,13 @@ namespace MivoTix.TranslationClasses
             private string getName(byte[] buffer)
             {
                 string linename = "";
+                buffer = (byte[])buffer.Clone();
 
                 for (int i = 0; i < buffer.Length; i++)
                 {
                     // Translates the display's character codes into Latin-1 before decoding, and
-                    // zero bytes become spaces. This changes the stored array itself.
+                    // zero bytes become spaces. This changes a copy; the stored array keeps the
+                    // display codes.
                     switch (buffer[i])
                     {
                         case 0x00:
@@ -3867,10 +3883,11 @@ namespace MivoTix.TranslationClasses
             private string getName(byte[] buffer)
             {
                 string linename = "";
+                buffer = (byte[])buffer.Clone();
 
                 for (int i = 0; i < buffer.Length; i++)
                 {
-                    // Translation back to Latin-1 works as in NamesData.getName and changes the
+                    // Translation back to Latin-1 works as in NamesData.getName, on a copy of the
                     // stored line array.
                     switch (buffer[i])
                     {

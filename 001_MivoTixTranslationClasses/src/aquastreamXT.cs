@@ -165,6 +165,7 @@ namespace MivoTix.TranslationClasses
             long cryptLength = info.Length - 64;
             if (cryptLength < 0 || cryptLength > firmwareMaxLength)
             {
+                br.Close();
                 return null;
             }
 
@@ -180,6 +181,10 @@ namespace MivoTix.TranslationClasses
                 return null;
 
             }
+            finally
+            {
+                br.Close();
+            }
 
             // A short read means the file changed or was truncated after its size was taken.
             if (hash == null || hash.Length != 64 || cryptData == null || cryptData.Length != cryptLength)
@@ -193,6 +198,9 @@ namespace MivoTix.TranslationClasses
             // The key size is set before the decryptor is created, so the key passed in must be 32
             // bytes.
             symmetricAlgorithm.KeySize = 256;
+            // The image is stored without padding; with padding the decryptor would hold back the
+            // last block for a final call.
+            symmetricAlgorithm.Padding = PaddingMode.None;
             cryptoTransform = symmetricAlgorithm.CreateDecryptor(key, iv);
             // TransformBlock only accepts whole blocks, so a length that is not a block multiple
             // is rejected instead of throwing.

@@ -732,7 +732,7 @@ namespace MivoTix.TranslationClasses
 
                 /// <summary>
                 /// Example: 1000 rpm gives 46875 / 9.9 * 60 / 1000 ≈ 284.09, stored as 284; zero
-                /// rpm makes the cast result undefined.
+                /// rpm is stored as zero.
                 /// </summary>
                 public int SetStaticTachoRpm(int rpm)
                 {
@@ -741,15 +741,15 @@ namespace MivoTix.TranslationClasses
 
                     temp = (1 / temp) * F_TIMER_RPM / 9.9 * 60;
 
-                    res = (int)temp;
+                    res = rpm == 0 ? 0 : (int)temp;
 
                     return res;
 
                 }
 
                 /// <summary>
-                /// Example: 284 gives 284 / 60 * 9.9 ≈ 46.86, and 46875 / 46.86 ≈ 1000; zero gives
-                /// infinity before the cast.
+                /// Example: 284 gives 284 / 60 * 9.9 ≈ 46.86, and 46875 / 46.86 ≈ 1000; zero (no
+                /// static tacho value) reads as zero.
                 /// </summary>
                 public int GetStaticTachoRpm(int rpm)
                 {
@@ -760,7 +760,7 @@ namespace MivoTix.TranslationClasses
                     temp *= 9.9;
 
                     double f = F_TIMER_RPM / temp;
-                    res = (int)f;
+                    res = rpm == 0 ? 0 : (int)f;
 
                     return res;
 

@@ -106,7 +106,7 @@ namespace MivoTix.TranslationClasses
             public double GetCurrentMeasurePoint(int time)
             {
                 double res = 0;
-                res = (F_TIMER_PUMP / time);
+                res = ((double)F_TIMER_PUMP / time);
                 res = 1000 * (1 / res);
                 return res;
             }

@@ -51,6 +51,8 @@ namespace Tests.TranslationClasses
             Rep.RoundTrip(3, 169, x.sensSettings.ConvertReportData, x.sensSettings.ConvertToReport);
             Rep.RoundTrip(5, 19, x.pKeys.ConvertReportData, x.pKeys.ConvertToReport);
             Rep.RoundTrip(6, 51, x.pSettings.ConvertReportData, x.pSettings.ConvertToReport);
+            x.pSettings.tachoFrequency = 0;
+            Assert.Equal(0, x.pSettings.tachoFrequency);
             Assert.Equal(new byte[] { 2, 7, 0, 0 }, x.pEvent.ConvertToReport(aquastreamXt.PumpEvent.UsbEvent.ResetController));
             Assert.Equal(new byte[] { 0x14, 0, 0, 0, 0 }, x.FlashJumpToApplication());
             Assert.Equal(new byte[] { 0x11, 0, 0, 0, 0 }, x.FlashDeleteLastPage());
@@ -93,6 +95,8 @@ namespace Tests.TranslationClasses
             Rep.RoundTrip(5, 19, k.ConvertReportData, k.ConvertToReport);
             aquaduct240pro.AquastreamSettings a = new aquaduct240pro.AquastreamSettings();
             Rep.RoundTrip(6, 58, a.ConvertReportData, a.ConvertToReport);
+            a.tachoFrequency = 0;
+            Assert.Equal(0, a.tachoFrequency);
             Assert.Equal(new byte[] { 2, 3, 0, 0 }, new aquaduct240pro.PumpEvent().ConvertToReport(aquaduct240pro.PumpEvent.UsbEvent.LoadDefaults));
         }
 
@@ -131,10 +135,17 @@ namespace Tests.TranslationClasses
             aquaduct360mk2.FlashPump p = new aquaduct360mk2.FlashPump();
             Rep.RoundTrip(7, 71, p.ConvertReportData, p.ConvertToReport);
 
-            byte[] names = new Rep().U8(10).Text("Wasser", 13).Text("Luft", 13).Bytes(255);
+            // 0xE1 is the display's code for the umlaut a: reading a name, twice, keeps the code to upload
+            byte[] names = new Rep().U8(10).Text("Wasser", 13).Text("K\u00e1lte", 13).Bytes(255);
             Assert.True(a.names.ConvertReportData(names));
+            Assert.Equal("K\u00e4lte", a.names.sensorNames[1].TrimEnd());
+            Assert.Equal("K\u00e4lte", a.names.sensorNames[1].TrimEnd());
             Assert.Equal(Rep.Slice(names, 97), Rep.Slice(a.names.ConvertToReport(), 97));
-            Assert.Equal("Luft", a.names.sensorNames[1].TrimEnd());
+            byte[] screens = new Rep().U8(11).Text("K\u00e1lte", 21).Bytes(255);
+            Assert.True(a.userScreens.ConvertReportData(screens));
+            Assert.Equal("K\u00e4lte", a.userScreens.userScreens[0].TrimEnd());
+            Assert.Equal("K\u00e4lte", a.userScreens.userScreens[0].TrimEnd());
+            Assert.Equal(Rep.Slice(screens, 169), Rep.Slice(a.userScreens.ConvertToReport(), 169));
         }
 
         [Fact]
@@ -152,6 +163,8 @@ namespace Tests.TranslationClasses
                 byte[] report = p.ConvertToReport();
                 Assert.Equal(7, report[0]);
                 Assert.Equal(frames[3], Rep.Slice(report, 71, 1));
+                File.AppendAllText(file, "x");
+                Assert.Null(p.FlashGetFirmwareData(file, iv, key));
             }
             finally { File.Delete(file); }
         }

@@ -65,12 +65,12 @@ namespace Tests.TranslationClasses
 
         /// <summary>
         /// A firmware file: SHA-512 of the 7 KiB image, then the image AES-256-CBC encrypted with
-        /// the test's own key and iv. Only the first 1000 bytes of the image are nonzero.
+        /// the test's own key and iv, without padding.
         /// </summary>
         internal static string FirmwareFile(byte[] key, byte[] iv, out byte[] image)
         {
             image = new byte[7168];
-            for (int i = 0; i < 1000; i++) image[i] = (byte)(i * 7 + 3);
+            for (int i = 0; i < image.Length; i++) image[i] = (byte)(i * 7 + 3);
             Rijndael aes = Rijndael.Create();
             aes.Padding = PaddingMode.None;
             byte[] crypt = aes.CreateEncryptor(key, iv).TransformFinalBlock(image, 0, image.Length);
@@ -87,7 +87,7 @@ namespace Tests.TranslationClasses
         internal static void CheckFrames(List<byte[]> frames, byte[] image)
         {
             Assert.Equal(112, frames.Count);
-            foreach (int n in new[] { 0, 3, 100 })
+            foreach (int n in new[] { 0, 3, 100, 111 })
             {
                 byte[] f = frames[n];
                 Assert.Equal(70, f.Length);
