@@ -598,20 +598,23 @@ namespace Aquaero2Multiswitch
                     // Sensor_Temp is indexed directly with the box value (1 to 6), not value minus
                     // 1. Dividing by 10 turns the raw reading into degrees, e.g. 235 becomes 23.5
                     // °C.
+                    // The labels belong to the form's thread, so they are set through Invoke.
                     double raum_sensor = (double)aquaero.Sensor_Temp[(int)raumSensor.Value] / 10; 
-                    labelRaum.Text = "Aktuell: " + raum_sensor + " °C";
+                    this.Invoke((MethodInvoker)delegate { labelRaum.Text = "Aktuell: " + raum_sensor + " °C"; });
                     double wasser_sensor = (double)aquaero.Sensor_Temp[(int)wasserSensor.Value] / 10; 
-                    labelWasser.Text = "Aktuell: " + wasser_sensor + " °C";
+                    this.Invoke((MethodInvoker)delegate { labelWasser.Text = "Aktuell: " + wasser_sensor + " °C"; });
                     // Both level labels show the same average; only the thresholds they are
                     // compared with differ.
-                    labelFsHV.Text = "Aktuell: " + aquaero.tubemeter_level_avg + " %";
-                    labelFsVo.Text = "Aktuell: " + aquaero.tubemeter_level_avg + " %";
+                    this.Invoke((MethodInvoker)delegate { labelFsHV.Text = "Aktuell: " + aquaero.tubemeter_level_avg + " %"; });
+                    this.Invoke((MethodInvoker)delegate { labelFsVo.Text = "Aktuell: " + aquaero.tubemeter_level_avg + " %"; });
                     // The raw flow value is divided by 100 for display, e.g. 12345 becomes 123.45
                     // l/h.
-                    labelDurchfluss.Text = "Aktuell " + (aquaero.Flowsensor_l / 100d) + " l/h";
+                    this.Invoke((MethodInvoker)delegate { labelDurchfluss.Text = "Aktuell " + (aquaero.Flowsensor_l / 100d) + " l/h"; });
 
                     // The readings and labels still refresh while stopped. Only the switching and
-                    // the USB write depend on running_start.
+                    // the USB write depend on running_start; stop() takes the same lock, so it
+                    // never falls between the check and the write of a pass.
+                    lock (multiswitch)
                     if (running_start == true)
                     {
                         // Each rule uses two strict comparisons. When the reading equals the
@@ -716,23 +719,26 @@ namespace Aquaero2Multiswitch
         /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private void stop()
         {
-            // The flags are cleared before the register is zeroed, so the script loop stops
-            // setting outputs from its next pass onward.
-            running_start = false;
-            running_kontrolle = false;
-            // All eight indices are cleared, matching the maximum output number of 8. This covers
-            // outputs that no rule currently points to.
-            multiswitch.AmpPwm[0x00] = 0;
-            multiswitch.AmpPwm[0x01] = 0;
-            multiswitch.AmpPwm[0x02] = 0;
-            multiswitch.AmpPwm[0x03] = 0;
-            multiswitch.AmpPwm[0x04] = 0;
-            multiswitch.AmpPwm[0x05] = 0;
-            multiswitch.AmpPwm[0x06] = 0;
-            multiswitch.AmpPwm[0x07] = 0;
-            // If the multiswitch was not found, WriteUsbData skips the write and only the
-            // in-memory state is cleared.
-            WriteUsbData(multiswitch, multiswitch_Rev141.TransferTypeRegister.OUTPUT);
+            lock (multiswitch)
+            {
+                // The flags are cleared before the register is zeroed, so the script loop stops
+                // setting outputs from its next pass onward.
+                running_start = false;
+                running_kontrolle = false;
+                // All eight indices are cleared, matching the maximum output number of 8. This covers
+                // outputs that no rule currently points to.
+                multiswitch.AmpPwm[0x00] = 0;
+                multiswitch.AmpPwm[0x01] = 0;
+                multiswitch.AmpPwm[0x02] = 0;
+                multiswitch.AmpPwm[0x03] = 0;
+                multiswitch.AmpPwm[0x04] = 0;
+                multiswitch.AmpPwm[0x05] = 0;
+                multiswitch.AmpPwm[0x06] = 0;
+                multiswitch.AmpPwm[0x07] = 0;
+                // If the multiswitch was not found, WriteUsbData skips the write and only the
+                // in-memory state is cleared.
+                WriteUsbData(multiswitch, multiswitch_Rev141.TransferTypeRegister.OUTPUT);
+            }
         }
 
         /// <summary>
@@ -746,9 +752,9 @@ namespace Aquaero2Multiswitch
             // output.
             while (true)
             {
-                // The LED blinks only while running_kontrolle is set and the autostart box is
+                // The LED blinks only while running_kontrolle is set and the control LED box is
                 // ticked.
-                if (running_kontrolle == true && asBox.Checked == true)
+                if (running_kontrolle == true && aktiviertBox.Checked == true)
                 {
                     // control_switch flips on every tick, so one full on/off cycle takes two
                     // intervals.

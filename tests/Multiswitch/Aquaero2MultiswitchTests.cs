@@ -185,9 +185,22 @@ namespace Tests.Multiswitch
             Assert.Equal(new byte[] { 26, 26, 26, 26, 0, 0, 0, 0 }, Writes()[0]);
 
             // 25.0 and 35.0 °C and 50 % equal their thresholds; 100.99 l/h counts as 100.
+            bool offUi = false;
+            Get<Label>("labelRaum").TextChanged += (s, e) => offUi |= Thread.CurrentThread != ui;
             Aquaero(250, 350, 50, 10099);
             Assert.True(Until(() => Writes().Last()[3] == 0));
             Assert.Equal(new byte[] { 26, 26, 26, 0, 0, 0, 0, 0 }, Writes().Last());
+            Assert.Equal("Aktuell: " + 250 / 10d + " °C", Get<Label>("labelRaum").Text);
+            Assert.False(offUi, "the script loop set a label off the form's thread");
+        }
+
+        [Fact]
+        public void Start_without_autostart_blinks_the_ticked_control_output()
+        {
+            Devices(300, 300, 40, 5000);
+            Run("0", "1");
+            Click("startButton");
+            Assert.True(Until(() => Writes().SkipWhile(x => x[5] != 26).Any(x => x[5] == 0)));
         }
 
         [Theory]
