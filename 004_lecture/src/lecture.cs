@@ -434,6 +434,7 @@ namespace lecture
 			// on lance l executable
 			proc.StartInfo.FileName = "preference.exe";
 			proc.Start();
+			proc.Dispose();
 			uint hwnd_ui=0;
 			// The settings program publishes its window handle in shared memory; the handle read
 			// here may still be the previous one if the new process has not written it yet.
@@ -475,7 +476,7 @@ namespace lecture
 					if(m_shm_ok)
 					{
 						m_go_encore = true;
-						m_Timer_cpu.Enabled = true;
+						m_Timer_cpu.Enabled = m_cpu_run;
 						// Polling restarts after resume even if it had been stopped from the menu
 						// before the suspend.
 						lancer_lecture_boucle();

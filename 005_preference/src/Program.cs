@@ -27,7 +27,12 @@ namespace preference
 
             if (firstProcess)
             {
-                mutex = new Mutex(true, "IxrilorPreference");
+                // A copy that started at the same moment may have created the mutex in between;
+                // then this one does not own it and ends.
+                mutex = new Mutex(true, "IxrilorPreference", out firstProcess);
+            }
+            if (firstProcess)
+            {
                 Application.EnableVisualStyles();
                 Application.SetCompatibleTextRenderingDefault(false);
                 Application.Run(new preference());

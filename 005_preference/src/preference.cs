@@ -277,7 +277,9 @@ public class preference : System.Windows.Forms.Form {
    set_localized();
 
    // change_lang is subscribed only after the language has been set from the INI file, so that
-   // initial selection does not trigger it.
+   // initial selection does not trigger it. set_localized has subscribed it already; it is
+   // removed first so that it is subscribed once.
+   this.Langage.SelectedValueChanged -= new EventHandler(change_lang);
    this.Langage.SelectedValueChanged += new EventHandler(change_lang);
 
    tabControl1.SelectedIndex =0;
@@ -669,8 +671,7 @@ void ecrir_cpu(Object toto, System.EventArgs myEventArgs)
        text= Convert.ToString((data_temp[j]))+ " °c";
       else 
       {
-       // Channel 15 is skipped, so its label keeps whatever text the previous channel produced in
-       // this pass.
+       // Channel 15 is skipped, so its label keeps its own text.
        if((j>10) & (j<15))
        {
            int temp = Convert.ToInt32(data_temp[j]*100);
@@ -679,7 +680,8 @@ void ecrir_cpu(Object toto, System.EventArgs myEventArgs)
        else if(j != 15)
           text= Convert.ToString(data_temp[j]); 
       }
-     data_lu[j].val_sensor.Text = text;
+     if (j != 15)
+      data_lu[j].val_sensor.Text = text;
     }
    }
    else

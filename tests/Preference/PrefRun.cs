@@ -90,6 +90,13 @@ namespace Tests.Preference
 		public object Get(string control, string property) => Do(m => { var c = Ctl(m, control); return c.GetType().GetProperty(property).GetValue(c); });
 		public string Text(string control) => (string)Get(control, "Text");
 		public void Set(string control, string property, object value) => Do(m => { var c = Ctl(m, control); c.GetType().GetProperty(property).SetValue(c, value); return null; });
+		// handlers of the language combo's SelectedValueChanged (Mono keeps them in Events under ListControl's key)
+		public int LanguageHandlers() => (int)Do(m =>
+		{
+			var flags = BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+			var events = (System.ComponentModel.EventHandlerList)typeof(System.ComponentModel.Component).GetProperty("Events", flags).GetValue(Ctl(m, "Langage"));
+			return events[typeof(ListControl).GetField("SelectedValueChangedEvent", flags).GetValue(null)].GetInvocationList().Length;
+		});
 		public object Call(string method, params object[] args) => Do(m => m.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(m, args));
 
 		// a click that may open a modal box: posted, not waited for

@@ -44,7 +44,9 @@ namespace Tests.Preference
 			using (var w = new World(devices: 0))
 			using (var a = new App(w.Dir))
 			{
+				Assert.Equal(1, a.P.LanguageHandlers());
 				a.P.Set("Langage", "SelectedIndex", 1);
+				Assert.Equal(1, a.P.LanguageHandlers());
 				Assert.Equal("Période de lecture :", a.P.Text("label1"));
 				Assert.Equal("Préférences", a.P.Text("preference"));
 				Assert.Equal("lecture n'est pas lancé : pas de mémoire partagée", a.P.Text("label_path"));
