@@ -29,8 +29,8 @@ namespace MivoTix.UsbHid
 		// device to read
 		private int m_ReadDevice;
 
-		// device is busy -> no access
-		private bool m_ControlBusy;
+		// device is busy -> no access (volatile: the direct reads wait on it for another thread)
+		private volatile bool m_ControlBusy;
 
 		// my VID
 		private ACVID m_VID = ACVID.MivoTix;
@@ -830,9 +830,9 @@ namespace MivoTix.UsbHid
 			}
 			catch (Exception e)
 			{
-				//Fehlerausgabe
+				//Fehlerausgabe; not thrown again: this runs on a thread-pool thread, where an
+				// exception would end the process
 				HandleException(Name, e);
-				throw;
 			}
 		}
 
@@ -895,9 +895,9 @@ namespace MivoTix.UsbHid
 		{
 			try
 			{
-				// Shutdown runs only while a device is flagged. After a removal event cleared the
-				// flag, the stored handles are not closed here.
-				if (m_AnyOfMyDeviceDetected)
+				// Shutdown runs while devices are stored, also after a removal event cleared the
+				// flag.
+				if (m_DeviceArray.Count > 0)
 				{
 					Shutdown();
 				}
@@ -919,7 +919,7 @@ namespace MivoTix.UsbHid
 		{
 			try
 			{
-				if (m_AnyOfMyDeviceDetected)
+				if (m_DeviceArray.Count > 0)
 				{
 					Shutdown();
 				}
@@ -1101,7 +1101,7 @@ namespace MivoTix.UsbHid
 			// false without starting a read.
 			Success = HidReadFromDevice(DeviceIndex);
 			// wait for the end of th aync read
-			do { } while (m_ControlBusy);
+			do { System.Threading.Thread.Sleep(1); } while (m_ControlBusy);
 
 			if (!Success)
 			{
@@ -1120,7 +1120,7 @@ namespace MivoTix.UsbHid
 		{
 			Success = HidReadFromDevice(DeviceIndex);
 			// wait for the end of th aync read
-			do { } while (m_ControlBusy);
+			do { System.Threading.Thread.Sleep(1); } while (m_ControlBusy);
 			
 			if (!Success)
 			{
@@ -1282,13 +1282,12 @@ namespace MivoTix.UsbHid
 			{
 				byte[] myBuf;
 				Hid.OutFeatureReport outfeat = new Hid.OutFeatureReport();
+				// The length is that of the device addressed by DeviceIndex.
+				HidApiDeclarations.HIDP_CAPS caps = m_HID.GetDeviceCapabilities(m_DeviceArray[DeviceIndex].DeviceHandle);
 
-				if (m_HID.Capabilities.FeatureReportByteLength > 0)
+				if (caps.FeatureReportByteLength > 0)
 				{
-					// The length comes from m_HID.Capabilities, which FindTheHids sets in a loop
-					// over every device. It therefore holds the values of the last device
-					// enumerated, whichever DeviceIndex is passed in.
-					myBuf = new byte[m_HID.Capabilities.FeatureReportByteLength];
+					myBuf = new byte[caps.FeatureReportByteLength];
 
 					//The first byte is the report number
 					myBuf[0] = ReportNumber;
@@ -1343,18 +1342,20 @@ namespace MivoTix.UsbHid
 			// hard coded
 			bool waitonhid = true;
 
-			// control busy
+			// control busy; a read that was pending stays busy afterwards, so the async worker does
+			// not end it
+			bool wasBusy = m_ControlBusy;
 			m_ControlBusy = true;
 
 			try
 			{
 				Hid.InFeatureReport inFeat = new Hid.InFeatureReport();
-				if (m_HID.Capabilities.FeatureReportByteLength > 0)
+				HidApiDeclarations.HIDP_CAPS caps = m_HID.GetDeviceCapabilities(m_DeviceArray[DeviceIndex].DeviceHandle);
+				if (caps.FeatureReportByteLength > 0)
 				{
-					// The length again comes from the capabilities of the last enumerated device,
-					// and on success the caller's buffer is replaced by this array, whatever its
-					// earlier length.
-					myBuf = new byte[m_HID.Capabilities.FeatureReportByteLength];
+					// The length is that of the device addressed by DeviceIndex, and on success
+					// the caller's buffer is replaced by this array, whatever its earlier length.
+					myBuf = new byte[caps.FeatureReportByteLength];
 
 					//The first byte is the report number
 					myBuf[0] = ReportNumber;
@@ -1384,7 +1385,7 @@ namespace MivoTix.UsbHid
 				//Fehlerausgabe
 				HandleException(this.Name + ":" + System.Reflection.MethodBase.GetCurrentMethod(), e);
 			}
-			m_ControlBusy = false;
+			m_ControlBusy = wasBusy;
 			return (Result);
 		}
 		#endregion //HidFeature

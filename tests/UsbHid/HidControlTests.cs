@@ -1,4 +1,9 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using Microsoft.CSharp;
 using MivoTix.UsbHid;
 using Xunit;
 
@@ -67,6 +72,41 @@ namespace Tests.UsbHid
 			}
 		}
 
+		// A program of its own: the test host keeps an exception on a thread-pool thread from ending it.
+		[Fact]
+		public void AnExceptionOfADataHandlerIsShownAndTheProgramGoesOn()
+		{
+			string bin = Path.GetDirectoryName(typeof(HidControl).Assembly.Location);
+			string exe = Path.Combine(bin, "hid-probe-" + Guid.NewGuid().ToString("N") + ".exe");
+			var cp = new CompilerParameters(new[] { "System.dll", "System.Core.dll", "System.Windows.Forms.dll", typeof(HidControl).Assembly.Location }) { GenerateExecutable = true, OutputAssembly = exe };
+			var c = new CSharpCodeProvider().CompileAssemblyFromSource(cp, @"
+using System; using System.Linq; using System.Reflection; using System.Threading; using System.Windows.Forms; using MivoTix.UsbHid;
+class P { static void Main() {
+	var hid = new HidControl(""hid""); new Form().Controls.Add(hid);
+	hid.PIDArray.Add(HidControl.ACPID.aquaero_Rev4); hid.HidInit();
+	hid.HidDeviceDataReceived += (i, s, ok) => { throw new InvalidOperationException(""handler""); };
+	hid.HidReadFromDevice(0);
+	Form box = null;
+	while (box == null) { Thread.Sleep(50); try { box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == ""MessageBoxForm""); } catch (InvalidOperationException) { } }
+	var b = ((Button[])box.GetType().GetField(""buttons"", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box))[0];
+	box.Invoke((Action)b.PerformClick);
+	Thread.Sleep(1000);
+	Console.WriteLine(""alive"");
+} }");
+			Assert.False(c.Errors.HasErrors, string.Join("\n", c.Errors.Cast<CompilerError>()));
+			try
+			{
+				using (StandinRig r = new StandinRig(Aquaero))
+				using (Process p = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\"") { UseShellExecute = false, RedirectStandardOutput = true }))
+				{
+					Assert.True(p.WaitForExit(20000));
+					Assert.Equal("alive", p.StandardOutput.ReadToEnd().Trim());
+					Assert.Equal(0, p.ExitCode);
+				}
+			}
+			finally { File.Delete(exe); }
+		}
+
 		[Fact]
 		public void WritesReachTheOutputPaddedToTheOutputLength()
 		{
@@ -86,9 +126,11 @@ namespace Tests.UsbHid
 		[Fact]
 		public void FeatureReportsSetGetAndAsync()
 		{
-			using (StandinRig r = new StandinRig(Aquaero))
+			// the second aquaero, enumerated last, has feature reports of another length
+			using (StandinRig r = new StandinRig(Aquaero, "0c70_f0b0_2"))
 			{
 				r.Device(Aquaero, "feature", "0511223344\n0655667788");
+				r.Device("0c70_f0b0_2", "feature", "0599");
 				r.Hid.PIDArray.Add(HidControl.ACPID.aquaero_Rev4);
 				Assert.True(r.Hid.HidInit());
 				byte[] buf = { 0, 9, 8 };
