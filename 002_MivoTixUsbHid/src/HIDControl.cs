@@ -1069,7 +1069,7 @@ namespace MivoTix.UsbHid
 				if ((DeviceIndex < m_DeviceArray.Count) && (!m_ControlBusy))
 				{
 					// Set before the async read starts and cleared only in GetInputReportData, so
-					// HidDirectRead* can spin on it until the callback has run.
+					// HidDirectRead* can wait on it until the callback has run.
 					m_ControlBusy = true;
 					// Stored in a field because the async completion callback has no other way to
 					// learn which device it belongs to; only one read may be pending at a time.
