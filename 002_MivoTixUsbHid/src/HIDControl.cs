@@ -188,6 +188,9 @@ namespace MivoTix.UsbHid
 			/// <summary>Output-Länge</summary>
 			public Int32 DeviceOutputReportByteLength;
 
+			/// <summary>Feature-Länge</summary>
+			public Int32 DeviceFeatureReportByteLength;
+
 			/// <summary>Sende-HID</summary>
 			public Int32 DeviceHandle;
 
@@ -616,6 +619,7 @@ namespace MivoTix.UsbHid
 						//get the Input and Output report byte lengths
 						m_Device.DeviceInputReportByteLength = (int)m_HID.Capabilities.InputReportByteLength;
 						m_Device.DeviceOutputReportByteLength = (int)m_HID.Capabilities.OutputReportByteLength;
+						m_Device.DeviceFeatureReportByteLength = (int)m_HID.Capabilities.FeatureReportByteLength;
 
 						// The overlapped read handle and the buffer count are set up only when
 						// registration succeeded. Otherwise DeviceReadHandle stays 0 and no async
@@ -1283,11 +1287,9 @@ namespace MivoTix.UsbHid
 				byte[] myBuf;
 				Hid.OutFeatureReport outfeat = new Hid.OutFeatureReport();
 				// The length is that of the device addressed by DeviceIndex.
-				HidApiDeclarations.HIDP_CAPS caps = m_HID.GetDeviceCapabilities(m_DeviceArray[DeviceIndex].DeviceHandle);
-
-				if (caps.FeatureReportByteLength > 0)
+				if (m_DeviceArray[DeviceIndex].DeviceFeatureReportByteLength > 0)
 				{
-					myBuf = new byte[caps.FeatureReportByteLength];
+					myBuf = new byte[m_DeviceArray[DeviceIndex].DeviceFeatureReportByteLength];
 
 					//The first byte is the report number
 					myBuf[0] = ReportNumber;
@@ -1350,12 +1352,11 @@ namespace MivoTix.UsbHid
 			try
 			{
 				Hid.InFeatureReport inFeat = new Hid.InFeatureReport();
-				HidApiDeclarations.HIDP_CAPS caps = m_HID.GetDeviceCapabilities(m_DeviceArray[DeviceIndex].DeviceHandle);
-				if (caps.FeatureReportByteLength > 0)
+				if (m_DeviceArray[DeviceIndex].DeviceFeatureReportByteLength > 0)
 				{
 					// The length is that of the device addressed by DeviceIndex, and on success
 					// the caller's buffer is replaced by this array, whatever its earlier length.
-					myBuf = new byte[caps.FeatureReportByteLength];
+					myBuf = new byte[m_DeviceArray[DeviceIndex].DeviceFeatureReportByteLength];
 
 					//The first byte is the report number
 					myBuf[0] = ReportNumber;

@@ -598,18 +598,21 @@ namespace Aquaero2Multiswitch
                     // Sensor_Temp is indexed directly with the box value (1 to 6), not value minus
                     // 1. Dividing by 10 turns the raw reading into degrees, e.g. 235 becomes 23.5
                     // °C.
-                    // The labels belong to the form's thread, so they are set through Invoke.
                     double raum_sensor = (double)aquaero.Sensor_Temp[(int)raumSensor.Value] / 10; 
-                    this.Invoke((MethodInvoker)delegate { labelRaum.Text = "Aktuell: " + raum_sensor + " °C"; });
                     double wasser_sensor = (double)aquaero.Sensor_Temp[(int)wasserSensor.Value] / 10; 
-                    this.Invoke((MethodInvoker)delegate { labelWasser.Text = "Aktuell: " + wasser_sensor + " °C"; });
-                    // Both level labels show the same average; only the thresholds they are
-                    // compared with differ.
-                    this.Invoke((MethodInvoker)delegate { labelFsHV.Text = "Aktuell: " + aquaero.tubemeter_level_avg + " %"; });
-                    this.Invoke((MethodInvoker)delegate { labelFsVo.Text = "Aktuell: " + aquaero.tubemeter_level_avg + " %"; });
-                    // The raw flow value is divided by 100 for display, e.g. 12345 becomes 123.45
-                    // l/h.
-                    this.Invoke((MethodInvoker)delegate { labelDurchfluss.Text = "Aktuell " + (aquaero.Flowsensor_l / 100d) + " l/h"; });
+                    // The labels belong to the form's thread, so they are set through one Invoke.
+                    this.Invoke((MethodInvoker)delegate
+                    {
+                        labelRaum.Text = "Aktuell: " + raum_sensor + " °C";
+                        labelWasser.Text = "Aktuell: " + wasser_sensor + " °C";
+                        // Both level labels show the same average; only the thresholds they are
+                        // compared with differ.
+                        labelFsHV.Text = "Aktuell: " + aquaero.tubemeter_level_avg + " %";
+                        labelFsVo.Text = "Aktuell: " + aquaero.tubemeter_level_avg + " %";
+                        // The raw flow value is divided by 100 for display, e.g. 12345 becomes 123.45
+                        // l/h.
+                        labelDurchfluss.Text = "Aktuell " + (aquaero.Flowsensor_l / 100d) + " l/h";
+                    });
 
                     // The readings and labels still refresh while stopped. Only the switching and
                     // the USB write depend on running_start; stop() takes the same lock, so it

@@ -671,15 +671,15 @@ void ecrir_cpu(Object toto, System.EventArgs myEventArgs)
        text= Convert.ToString((data_temp[j]))+ " °c";
       else 
       {
-       // Channel 15 is skipped, so its label keeps its own text.
        if((j>10) & (j<15))
        {
            int temp = Convert.ToInt32(data_temp[j]*100);
            text= Convert.ToString(temp) + " %";
        }     
-       else if(j != 15)
+       else
           text= Convert.ToString(data_temp[j]); 
       }
+     // Channel 15 is skipped, so its label keeps its own text.
      if (j != 15)
       data_lu[j].val_sensor.Text = text;
     }
