@@ -273,12 +273,12 @@ namespace lecture
 			// and CPU polling is never started.
 			m_Timer_cpu.Enabled = false;
 			// The buffer holds 255 characters so dll_startup can return its error text in it.
-			System.Text.StringBuilder strPath = new System.Text.StringBuilder("ABC", 255);
-			bool ret = AquaeroMem.Dcl.dll_startup(ref strPath);
+			System.Text.StringBuilder strMessage = new System.Text.StringBuilder("ABC", 255);
+			bool ret = AquaeroMem.Dcl.dll_startup(ref strMessage);
 
 			if(ret == false)
 			{
-				MessageBox.Show(strPath.ToString(), "aqualite");
+				MessageBox.Show(strMessage.ToString(), "aqualite");
 				return;
 			}
 
@@ -459,7 +459,7 @@ namespace lecture
 		//++++++++++++++++++++++++
 		// events from os
 		//========================
-		private void OnPowerModeChange(Object obj, PowerModeChangedEventArgs e) 
+		private void OnPowerModeChange(Object sender, PowerModeChangedEventArgs e) 
 		{
 			switch (e.Mode) 
 			{
