@@ -56,7 +56,7 @@ namespace Aquaero2Multiswitch
         /// Liefert die executing Assembly.
         /// </summary>
         /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
-        private Assembly a = Assembly.GetExecutingAssembly();
+        private Assembly assembly = Assembly.GetExecutingAssembly();
 
         /// <summary>
         /// Liefert den DeviceArray Index für Aquaero.
@@ -455,7 +455,7 @@ namespace Aquaero2Multiswitch
             {
                 // Autostart starts switching right away without the Start button.
                 running_start = true;                               // Start Schleife starten
-                notifyIcon1.Icon = new Icon(a.GetManifestResourceStream("Aquaero2Multiswitch.start.ico"));   // Icon auf start ändern
+                notifyIcon1.Icon = new Icon(assembly.GetManifestResourceStream("Aquaero2Multiswitch.start.ico"));   // Icon auf start ändern
                 // The LED flag is only preset here. While running, the script loop overwrites it
                 // from the checkbox on every pass.
                 if (aktiviertBox.Checked == true)                   // Wenn die Control LED aktiviert ist
@@ -467,7 +467,7 @@ namespace Aquaero2Multiswitch
             {
                 running_start = false;                              // Start Schleife nicht starten
                 running_kontrolle = false;                          // Start Control LED nicht starten
-                notifyIcon1.Icon = new Icon(a.GetManifestResourceStream("Aquaero2Multiswitch.stop.ico"));    // Icon auf stop ändern
+                notifyIcon1.Icon = new Icon(assembly.GetManifestResourceStream("Aquaero2Multiswitch.stop.ico"));    // Icon auf stop ändern
             }
         }
 
@@ -976,11 +976,11 @@ namespace Aquaero2Multiswitch
                 // Icon auf start oder stop ändern
                 if(running_start == false)
                 {
-                    notifyIcon1.Icon = new Icon(a.GetManifestResourceStream("Aquaero2Multiswitch.stop.ico"));
+                    notifyIcon1.Icon = new Icon(assembly.GetManifestResourceStream("Aquaero2Multiswitch.stop.ico"));
                 }
                 else
                 {
-                    notifyIcon1.Icon = new Icon(a.GetManifestResourceStream("Aquaero2Multiswitch.start.ico"));
+                    notifyIcon1.Icon = new Icon(assembly.GetManifestResourceStream("Aquaero2Multiswitch.start.ico"));
                 }
             }
         }
@@ -1035,7 +1035,7 @@ namespace Aquaero2Multiswitch
             // This only sets the flag. Outputs change on the script loop's next pass, and only if
             // that loop is still running.
             running_start = true;
-            notifyIcon1.Icon = new Icon(a.GetManifestResourceStream("Aquaero2Multiswitch.start.ico"));
+            notifyIcon1.Icon = new Icon(assembly.GetManifestResourceStream("Aquaero2Multiswitch.start.ico"));
         }
 
         /// <summary>
@@ -1045,7 +1045,7 @@ namespace Aquaero2Multiswitch
         private void stopButton_Click(object sender, EventArgs e)
         {
             // Stop zeroes all outputs at once instead of waiting for the loop.
-            notifyIcon1.Icon = new Icon(a.GetManifestResourceStream("Aquaero2Multiswitch.stop.ico"));
+            notifyIcon1.Icon = new Icon(assembly.GetManifestResourceStream("Aquaero2Multiswitch.stop.ico"));
             stop();
         }
 
@@ -1056,7 +1056,7 @@ namespace Aquaero2Multiswitch
         private void StartProgram_Click(object sender, EventArgs e)
         {
             running_start = true;
-            notifyIcon1.Icon = new Icon(a.GetManifestResourceStream("Aquaero2Multiswitch.start.ico"));
+            notifyIcon1.Icon = new Icon(assembly.GetManifestResourceStream("Aquaero2Multiswitch.start.ico"));
         }
 
         /// <summary>
@@ -1065,7 +1065,7 @@ namespace Aquaero2Multiswitch
         /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private void StopProgram_Click(object sender, EventArgs e)
         {
-            notifyIcon1.Icon = new Icon(a.GetManifestResourceStream("Aquaero2Multiswitch.stop.ico"));
+            notifyIcon1.Icon = new Icon(assembly.GetManifestResourceStream("Aquaero2Multiswitch.stop.ico"));
             stop();
         }
 
