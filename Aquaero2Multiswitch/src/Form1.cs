@@ -506,7 +506,7 @@ namespace Aquaero2Multiswitch
                 var d = UsbHid.DeviceArray[index];
                 // If several devices match, each one is read, and the last match provides both the
                 // index and the structure contents.
-                if (d.DeviceVID == MivoTix.UsbHid.HidControl.ACVID.MivoTix & d.DevicePID == HidControl.ACPID.aquaero_Rev4)
+                if (d.DeviceVID == HidControl.ACVID.MivoTix & d.DevicePID == HidControl.ACPID.aquaero_Rev4)
                 {
                     deviceindex = index;
                     // This initial read fills the aquaero structure before the script loop starts.
