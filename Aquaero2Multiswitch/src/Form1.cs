@@ -17,7 +17,6 @@ namespace Aquaero2Multiswitch
     /// <summary>
     /// Liefert GUI Informationen und Eingabemaske der Software.
     /// </summary>
-    /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
     public class Form1 : Form
     {
         #region Fields
@@ -25,79 +24,66 @@ namespace Aquaero2Multiswitch
         /// <summary>
         /// Liefert die USB HID Steuerung.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private HidControl UsbHid = new HidControl();
 
         /// <summary>
         /// Liefert Aquaero Informationen.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private aquaero_Rev4 aquaero = new aquaero_Rev4();
 
         /// <summary>
         /// Liefert Multiswitch Informationen.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private multiswitch_Rev141 multiswitch = new multiswitch_Rev141();
 
         /// <summary>
         /// Liefert Tubemeter Informationen.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private tubemeter_Rev1 tubemeter = new tubemeter_Rev1();
 
         /// <summary>
         /// Liefert die Information ob die Kontroll LED als nächstes eingeschaltet (True, anfangs) oder ausgeschaltet (False) wird.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private bool control_switch = true;
 
         /// <summary>
         /// Liefert die executing Assembly.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Assembly assembly = Assembly.GetExecutingAssembly();
 
         /// <summary>
         /// Liefert den DeviceArray Index für Aquaero.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private int AE_index = -1;
 
         /// <summary>
         /// Liefert den DeviceArray Index für Multiswitch.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private int MS_index = -1;
 
         /// <summary>
         /// Liefert die Information ob die Messungen und Schleife gestartet ist.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private bool running_start;
 
         /// <summary>
         /// Liefert die Information ob die Kontroll LED Schleife gestartet ist.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private bool running_kontrolle;
 
         /// <summary>
         /// Liefert das Thread für die Messung und Ansteuerung.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Thread t_start;
 
         /// <summary>
         /// Liefert das Thread für die Kontroll LED.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Thread t_kontrolle;
 
         /// <summary>
         /// Liefert die IContainer der Form.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private System.ComponentModel.IContainer components;
 
         #endregion
@@ -107,307 +93,257 @@ namespace Aquaero2Multiswitch
         /// <summary>
         /// Liefert die GroupBox für Aquaero.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private GroupBox aeBox;
 
         /// <summary>
         /// Liefert die GroupBox für Multiswitch.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private GroupBox msBox;
 
         /// <summary>
         /// Liefert die GroupBox für Control.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private GroupBox controlBox;
 
 
         /// <summary>
         /// Liefert das Label für die Info Raum.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Label label1;
 
         /// <summary>
         /// Liefert das Label für die Info Wasser.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Label label2;
 
         /// <summary>
         /// Liefert das Label für die Info Füllstand halb voll.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Label label3;
 
         /// <summary>
         /// Liefert das Label für die Info Füllstand voll.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Label label4;
 
         /// <summary>
         /// Liefert das Label für die Info Durchfluss.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Label label5;
 
 
         /// <summary>
         /// Liefert das Label für die Info Aktuell Raum.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Label labelRaum;
 
         /// <summary>
         /// Liefert das Label für die Info Aktuell Wasser.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Label labelWasser;
 
         /// <summary>
         /// Liefert das Label für die Info Aktuell Füllstand halb voll.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Label labelFsHV;
 
         /// <summary>
         /// Liefert das Label für die Info Aktuell Füllstand voll.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Label labelFsVo;
 
         /// <summary>
         /// Liefert das Label für die Info Aktuell Durchfluss.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Label labelDurchfluss;
 
 
         /// <summary>
         /// Liefert das Label für die Info °C Sensor Raum.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Label label41;
 
         /// <summary>
         /// Liefert das Label für die Info °C Sensor Wasser.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Label label42;
 
         /// <summary>
         /// Liefert das Label für die Info % oder mehr Füllstand halb voll.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Label label43;
 
         /// <summary>
         /// Liefert das Label für die Info % oder mehr Füllstand voll.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Label label44;
 
         /// <summary>
         /// Liefert das Label für die Info l/h oder mehr Durchfluss.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Label label45;
 
         /// <summary>
         /// Liefert das Label für die Info Kontrollsignal.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Label label12;
 
         /// <summary>
         /// Liefert das Label für die Info s / Schaltung.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Label label13;
 
 
         /// <summary>
         /// Liefert die Box für die Raumtemperatur Werte.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private NumericUpDown raumTempBox;
 
         /// <summary>
         /// Liefert die Box für die Wassertemperatur Werte.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private NumericUpDown wasserTempBox;
 
         /// <summary>
         /// Liefert die Box für die Halbvoll Wert.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private NumericUpDown fsHalbBox;
 
         /// <summary>
         /// Liefert die Box für die Voll Wert.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private NumericUpDown fsVollBox;
 
         /// <summary>
         /// Liefert die Box für die Durchfluss Wert.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private NumericUpDown DurchflussBox;
 
         /// <summary>
         /// Liefert die Box für den Sensor Raum.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private NumericUpDown raumSensor;
 
         /// <summary>
         /// Liefert die Box für den Sensor Wasser.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private NumericUpDown wasserSensor;
 
 
         /// <summary>
         /// Liefert das Label 1 für Multiswitch.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Label label6;
 
         /// <summary>
         /// Liefert das Label 2 für Multiswitch.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Label label7;
 
         /// <summary>
         /// Liefert das Label 3 für Multiswitch.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Label label8;
 
         /// <summary>
         /// Liefert das Label 4 für Multiswitch.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Label label9;
 
         /// <summary>
         /// Liefert das Label 5 für Multiswitch.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Label label10;
 
         /// <summary>
         /// Liefert das Label 6 für Multiswitch.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Label label11;
 
 
         /// <summary>
         /// Liefert die Ausgangsbox 1.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private NumericUpDown Ausgang1Box;
 
         /// <summary>
         /// Liefert die Ausgangsbox 2.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private NumericUpDown Ausgang2Box;
 
         /// <summary>
         /// Liefert die Ausgangsbox 3.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private NumericUpDown Ausgang3Box;
 
         /// <summary>
         /// Liefert die Ausgangsbox 4.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private NumericUpDown Ausgang4Box;
 
         /// <summary>
         /// Liefert die Ausgangsbox 5.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private NumericUpDown Ausgang5Box;
 
         /// <summary>
         /// Liefert die Ausgangsbox 6.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private NumericUpDown Ausgang6Box;
 
         /// <summary>
         /// Liefert die Schaltfläche Start.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Button startButton;
 
         /// <summary>
         /// Liefert die Schaltfläche Stop.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private Button stopButton;
 
         /// <summary>
         /// Liefert die Einstell Box für Kontrollsignal LED.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private NumericUpDown kontrollBox;
 
         /// <summary>
         /// Liefert die Information ob die Kontroll LED Schleife aktiviert wird.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private CheckBox aktiviertBox;
 
         /// <summary>
         /// Liefert die Information ob das Programm mit Windows automatisch starten und aktiv in den Systray soll.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private CheckBox asBox;
 
         /// <summary>
         /// Liefert das Systray Icon.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private NotifyIcon notifyIcon1;
 
         /// <summary>
         /// Liefert das Kontextmenü des Systray Icons.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private ContextMenuStrip contextMenuStrip1;
 
         /// <summary>
         /// Liefert den Menüeintrag Restore.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private ToolStripMenuItem Restore;
 
         /// <summary>
         /// Liefert den Menüeintrag Aquaero2Multiswitch Beenden.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private ToolStripMenuItem Aquaero2MultiswitchBeenden;
 
         /// <summary>
         /// Liefert den Menüeintrag Start.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private ToolStripMenuItem StartProgram;
 
         /// <summary>
         /// Liefert den Menüeintrag Stop.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private ToolStripMenuItem StopProgram;
 
         #endregion
@@ -417,7 +353,6 @@ namespace Aquaero2Multiswitch
         /// <summary>
         /// Erstellt das Formular.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         public Form1()
         {
             InitializeComponent();
@@ -430,7 +365,6 @@ namespace Aquaero2Multiswitch
         /// <summary>
         /// Initiiert (verbindet) das USB Aquaero und das USB Multiswitrch
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private void init() 
         {
             // Den HidControll zur Liste hinzufügen
@@ -474,7 +408,6 @@ namespace Aquaero2Multiswitch
         /// <summary>
         /// Reagiert auf die USB HidDeviceDataReceived Nachricht.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private void USB_DataReceive(int DeviceIndex, string Data, bool result)
         {
             // The event can be raised off the UI thread, and MessageBox calls are marshalled to
@@ -494,7 +427,6 @@ namespace Aquaero2Multiswitch
         /// <summary>
         /// Sucht nach dem Aquaero USB Gerät.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private int FindAquaero()
         {
             // GetInfo is passed by ref, so the driver call can change it between reads.
@@ -520,7 +452,6 @@ namespace Aquaero2Multiswitch
         /// <summary>
         /// Sucht nach dem Multiswitch USB Gerät.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private int FindMultiswitch()
         {
             bool GetInfo = false;                                       // Überlasse dem Treiber die Entscheidung, wann es ausreichend ist. 
@@ -542,7 +473,6 @@ namespace Aquaero2Multiswitch
         /// <summary>
         /// Zeigt eine Fehlermeldung, wenn das Lesen der vom Gerät empfangenen Daten fehlgeschlagen ist.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private void Cd_HIDControl_myDeviceDataReceived(int Index, string ReadBuffer, bool Success)
         {
             // Only failures are acted on. Successful reads are ignored here because the script
@@ -557,7 +487,6 @@ namespace Aquaero2Multiswitch
         /// <summary>
         /// Schreibt eine Activity an das USB Multiswitch Gerät.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private void WriteUsbData(multiswitch_Rev141 data, multiswitch_Rev141.TransferTypeRegister transferType)
         {
             // MS_index stays -1 when no multiswitch was found, and writes are then dropped without
@@ -576,7 +505,6 @@ namespace Aquaero2Multiswitch
         /// <summary>
         /// Die eigenliche Script Schleife.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private void start()
         {
             // Both devices must have been found during init. Otherwise the thread shows a message
@@ -719,7 +647,6 @@ namespace Aquaero2Multiswitch
         /// <summary>
         /// Hält die Script Schleife an und schaltet alle Ausgänge aus.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private void stop()
         {
             lock (multiswitch)
@@ -747,7 +674,6 @@ namespace Aquaero2Multiswitch
         /// <summary>
         /// Die Control LED Schleife.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private void kontrolle()
         {
             // This loop also runs until the thread is aborted. It writes to the same multiswitch
@@ -787,7 +713,6 @@ namespace Aquaero2Multiswitch
         /// <summary>
         /// Liest die config Datei ein.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private void readConfig()
         {
             // The path is relative, so the file is looked up in the current working directory. If
@@ -864,7 +789,6 @@ namespace Aquaero2Multiswitch
         /// <summary>
         /// Schreibt die config Datei.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private void writeConfig()
         {
             // CreateText overwrites any existing file in the working directory. The section order
@@ -920,7 +844,6 @@ namespace Aquaero2Multiswitch
         /// <summary>
         /// Wird vor der Anzeige des neuen Formulars aufgerufen.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private void Form1_Load(object sender, EventArgs e)
         {
             // The config has to be read before init, because init decides on autostart and the LED
@@ -942,7 +865,6 @@ namespace Aquaero2Multiswitch
         /// <summary>
         /// Wird beim Schließen des Formulars aufgerufen.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private void Form1_FormClosing(object sender, FormClosingEventArgs e)
         {
             // The threads are aborted first, so no loop writes to the device after the config is
@@ -962,7 +884,6 @@ namespace Aquaero2Multiswitch
         /// <summary>
         /// Event Handler, wenn die Fensteranzeige des Steuerelements geändert wird
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private void Form1_Resize(object sender, EventArgs e)
         {
             // Minimising sends the window to the tray, and the icon is picked from running_start
@@ -988,7 +909,6 @@ namespace Aquaero2Multiswitch
         /// <summary>
         /// Eventhandler wenn ein Doppelklick auf das Systray Icon liegt
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private void notifyIcon1_DoubleClick(object sender, EventArgs e)
         {
             // Restoring the window also hides the tray icon; it reappears on the next minimise.
@@ -1000,7 +920,6 @@ namespace Aquaero2Multiswitch
         /// <summary>
         /// Eventhandler Menu Restore
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private void Restore_Click(object sender, EventArgs e)
         {
             this.Show();
@@ -1011,7 +930,6 @@ namespace Aquaero2Multiswitch
         /// <summary>
         /// Eventhandler Menu Aquaero2Multiswitch Beenden
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private void Aquaero2MultiswitchBeenden_Click(object sender, EventArgs e)
         {
             // This does the same shutdown sequence as FormClosing. Application.Exit then closes
@@ -1029,7 +947,6 @@ namespace Aquaero2Multiswitch
         /// <summary>
         /// Eventhandler Menu Start Button
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private void startButton_Click(object sender, EventArgs e)
         {
             // This only sets the flag. Outputs change on the script loop's next pass, and only if
@@ -1041,7 +958,6 @@ namespace Aquaero2Multiswitch
         /// <summary>
         /// Eventhandler Menu Stop Button
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private void stopButton_Click(object sender, EventArgs e)
         {
             // Stop zeroes all outputs at once instead of waiting for the loop.
@@ -1052,7 +968,6 @@ namespace Aquaero2Multiswitch
         /// <summary>
         /// Eventhandler Systray Start starten
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private void StartProgram_Click(object sender, EventArgs e)
         {
             running_start = true;
@@ -1062,7 +977,6 @@ namespace Aquaero2Multiswitch
         /// <summary>
         /// Eventhandler Systray Stop stoppen
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private void StopProgram_Click(object sender, EventArgs e)
         {
             notifyIcon1.Icon = new Icon(assembly.GetManifestResourceStream("Aquaero2Multiswitch.stop.ico"));
@@ -1076,7 +990,6 @@ namespace Aquaero2Multiswitch
         /// <summary>
         /// Beendet alle Threads
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private void threadShutdown()
         {
             // The null checks cover a close before Form1_Load has created the threads.
@@ -1104,7 +1017,6 @@ namespace Aquaero2Multiswitch
         /// Die benutzerdefinierte Dispose()-Methode, die die verbleibende
         /// Komponentenliste bereinigt.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))
@@ -1118,7 +1030,6 @@ namespace Aquaero2Multiswitch
         /// Erforderliche Methode für die Designerunterstützung.
         /// Der Inhalt der Methode darf nicht mit dem Code-Editor geändert werden.
         /// </summary>
-        /// <remarks>\entwickler\windowsformsanwendung7\Form1.cs</remarks>
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
