@@ -8,15 +8,15 @@ namespace preference {
 public class AboutBox1 : System.Windows.Forms.Form {
 
     public AboutBox1() {
-     Assembly a = Assembly.GetExecutingAssembly();
-     string product = ((AssemblyProductAttribute)Attribute.GetCustomAttribute(a, typeof(AssemblyProductAttribute))).Product;
-     string copyright = ((AssemblyCopyrightAttribute)Attribute.GetCustomAttribute(a, typeof(AssemblyCopyrightAttribute))).Copyright;
-     string description = ((AssemblyDescriptionAttribute)Attribute.GetCustomAttribute(a, typeof(AssemblyDescriptionAttribute))).Description;
+     Assembly assembly = Assembly.GetExecutingAssembly();
+     string product = ((AssemblyProductAttribute)Attribute.GetCustomAttribute(assembly, typeof(AssemblyProductAttribute))).Product;
+     string copyright = ((AssemblyCopyrightAttribute)Attribute.GetCustomAttribute(assembly, typeof(AssemblyCopyrightAttribute))).Copyright;
+     string description = ((AssemblyDescriptionAttribute)Attribute.GetCustomAttribute(assembly, typeof(AssemblyDescriptionAttribute))).Description;
 
      Label info = new Label();
      info.Location = new Point(12, 12);
      info.Size = new Size(316, 150);
-     info.Text = product + "\n\nVersion " + a.GetName().Version + "\n\n" + copyright + "\n\n" + description;
+     info.Text = product + "\n\nVersion " + assembly.GetName().Version + "\n\n" + copyright + "\n\n" + description;
 
      Button ok = new Button();
      ok.Text = "OK";
