@@ -3,7 +3,6 @@ using System.Drawing;
 using System.IO;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Drawing;
 using System.Globalization;
 using System.Resources;
 using System.Text;
