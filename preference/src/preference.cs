@@ -37,7 +37,7 @@ public class preference : System.Windows.Forms.Form {
     String m_file = "Aqualite.ini"; 
 
     data[]  data_lu; 
-    bool varg=true;
+    bool lire_noms=true;
  System.Windows.Forms.Timer m_Timer_cpu = new System.Windows.Forms.Timer();
 
     private System.ComponentModel.IContainer components;
@@ -646,9 +646,9 @@ void ecrir_cpu(Object toto, System.EventArgs myEventArgs)
     {    
       data_temp[j]=0;
       Dcl.dll_lire_shm(indice,j,ref data_temp[j]);
-      // Sensor names and units are read only once after a tab is selected (varg is reset in
+      // Sensor names and units are read only once after a tab is selected (lire_noms is reset in
       // tab_selected), not on every timer tick.
-      if(varg)
+      if(lire_noms)
       {
        Unit = new StringBuilder("ABC",11);  
        Name = new StringBuilder("ABC",11);  
@@ -687,7 +687,7 @@ void ecrir_cpu(Object toto, System.EventArgs myEventArgs)
     data_lu[1].nom_sensor.Text="?";
 
 
-   varg=false;
+   lire_noms=false;
    if (m_shm_ok)
    {  //affiche les fan
     // Fan n is read from channel n+6, so the fan selector range 1 to 4 covers channels 7 to 10.
@@ -760,7 +760,7 @@ void  chactiveminima(Object sender, EventArgs e)
 
 void tab_selected(Object sender, System.Windows.Forms.TabControlEventArgs e)
 { 
-varg=true;
+lire_noms=true;
  load_tab(tabControl1.SelectedIndex);
 }
 
@@ -839,11 +839,11 @@ public void cnx_aqua_fault(int indice, string pid)
      int info = 0;
      // The timer state is saved and restored so that no refresh reads the shared memory while the
      // USB command is running.
-     bool varg = timer1.Enabled;
+     bool timer_actif = timer1.Enabled;
 
      timer1.Enabled=false;
      Dcl.dll_cmd2usb(cmdrestart,pid,ref info);
-     timer1.Enabled=varg;
+     timer1.Enabled=timer_actif;
 
      MessageBox.Show(Resource_globale.auto_cnx+" : RESTART "+pid+" "+format_info(info),
                           "Aqualite",MessageBoxButtons.OK, MessageBoxIcon.Information);
