@@ -631,9 +631,9 @@ void ecrir_cpu(Object toto, System.EventArgs myEventArgs)
  }
 
 
-  // The name and unit buffers hold up to 11 characters each.
-  StringBuilder Unit = null;
-  StringBuilder Name = null;
+  // The two name buffers (user and factory name) hold up to 11 characters each.
+  StringBuilder nom = null;
+  StringBuilder nomusine = null;
   int status=0; int cpl=0;
 
   if (m_shm_ok)
@@ -650,11 +650,11 @@ void ecrir_cpu(Object toto, System.EventArgs myEventArgs)
       // tab_selected), not on every timer tick.
       if(lire_noms)
       {
-       Unit = new StringBuilder("ABC",11);  
-       Name = new StringBuilder("ABC",11);  
-       Dcl.dll_lire_name_shm(indice,j,ref Name, ref Unit);
-       data_lu[j].nom_sensor.Text = " : "+Unit.ToString();
-       data_lu[j].nomusine_sensor.Text = " : "+Name.ToString();
+       nom = new StringBuilder("ABC",11);  
+       nomusine = new StringBuilder("ABC",11);  
+       Dcl.dll_lire_name_shm(indice,j,ref nomusine, ref nom);
+       data_lu[j].nom_sensor.Text = " : "+nom.ToString();
+       data_lu[j].nomusine_sensor.Text = " : "+nomusine.ToString();
       }
      }
 	
