@@ -646,7 +646,7 @@ void ecrir_cpu(Object toto, System.EventArgs myEventArgs)
     {    
       data_temp[j]=0;
       Dcl.dll_lire_shm(indice,j,ref data_temp[j]);
-      // Sensor names and units are read only once after a tab is selected (lire_noms is reset in
+      // Sensor names are read only once after a tab is selected (lire_noms is reset in
       // tab_selected), not on every timer tick.
       if(lire_noms)
       {
