@@ -823,13 +823,13 @@ void start_click(Object sender, EventArgs e)
 
 
 
-public void cnx_aqua_fault(int indice, string pid)
+public void cnx_aqua_fault(int indice, string pattern)
 {
     int cmdrestart =3;
 
     // Only the exact "SRU" is refused. The "*" pattern from get_pid is never equal to it, but
     // "SRU" itself has no '\', so get_pid returns it unchanged and it still reaches this check.
-    if(pid== "SRU")
+    if(pattern== "SRU")
     {
      MessageBox.Show( Resource_globale.aqua_unknow,"Aqualite",
                        MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -842,10 +842,10 @@ public void cnx_aqua_fault(int indice, string pid)
      bool timer_actif = timer1.Enabled;
 
      timer1.Enabled=false;
-     Dcl.dll_cmd2usb(cmdrestart,pid,ref info);
+     Dcl.dll_cmd2usb(cmdrestart,pattern,ref info);
      timer1.Enabled=timer_actif;
 
-     MessageBox.Show(Resource_globale.auto_cnx+" : RESTART "+pid+" "+format_info(info),
+     MessageBox.Show(Resource_globale.auto_cnx+" : RESTART "+pattern+" "+format_info(info),
                           "Aqualite",MessageBoxButtons.OK, MessageBoxIcon.Information);
 }
 
