@@ -197,7 +197,7 @@ public class preference : System.Windows.Forms.Form {
      
     this.data_lu[i].nom_sensor.Text="";
     this.data_lu[i].nomusine_sensor.Text="";
-    this.data_lu[i].val_sensor.Text=System.Convert.ToString(lb);
+    this.data_lu[i].val_sensor.Text=lb;
      
     this.data_lu[i].nom_sensor.AutoSize= true;
     this.data_lu[i].nomusine_sensor.AutoSize= true;
@@ -624,8 +624,7 @@ void ecrir_cpu(Object toto, System.EventArgs myEventArgs)
   val_sonde1.Text = "? °c";
   val_sonde2.Text = "? °c";
   val_sonde3.Text = "? °c";
-  if(test)
-   res_recall.Text=Resource_globale.tryfail ;
+  res_recall.Text=Resource_globale.tryfail ;
 
  return;
  }
@@ -667,7 +666,7 @@ void ecrir_cpu(Object toto, System.EventArgs myEventArgs)
       // Channels 1 to 6 are temperatures in °c, channels 11 to 14 are fractions shown as
       // percentages (0.42 becomes "42 %"), and the rest are shown raw.
       if(j<7)    
-       text= Convert.ToString((data_temp[j]))+ " °c";
+       text= Convert.ToString(data_temp[j])+ " °c";
       else 
       {
        if((j>10) & (j<15))
