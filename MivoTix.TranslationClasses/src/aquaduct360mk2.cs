@@ -870,7 +870,7 @@ namespace MivoTix.TranslationClasses
 
                 // The command code goes in byte 0. The time follows in bytes 1..4, with the
                 // weekday as DayOfWeek (Sunday = 0), which getTime maps back.
-                m_cmdData[0] = 0x06;
+                m_cmdData[0] = SYNC_TIME;
 
                 m_cmdData[1] = (byte)DateTime.Now.DayOfWeek;
                 m_cmdData[2] = (byte)DateTime.Now.Hour;
@@ -902,7 +902,7 @@ namespace MivoTix.TranslationClasses
 
                 // Only byte 0 is set. Bytes 1..6 still hold whatever an earlier command or cmdData
                 // left there.
-                m_cmdData[0] = 0x07;
+                m_cmdData[0] = SAVE_EE;
 
                 try
                 {
@@ -927,7 +927,7 @@ namespace MivoTix.TranslationClasses
                 byte[] dataBuffer = new byte[255];
                 Int32 p = 0;
 
-                m_cmdData[0] = 0x08;
+                m_cmdData[0] = LOADDEF;
 
                 try
                 {
@@ -954,11 +954,11 @@ namespace MivoTix.TranslationClasses
 
                 if (keylockOnOff)
                 {
-                    m_cmdData[0] = 0x09;
+                    m_cmdData[0] = KEYLOCKON;
                 }
                 else
                 {
-                    m_cmdData[0] = 0x0a;
+                    m_cmdData[0] = KEYLOCKOFF;
                 }
 
                 try
@@ -986,11 +986,11 @@ namespace MivoTix.TranslationClasses
 
                 if (i2clock)
                 {
-                    m_cmdData[0] = 0x0b;
+                    m_cmdData[0] = I2CLOCKON;
                 }
                 else
                 {
-                    m_cmdData[0] = 0x0c;
+                    m_cmdData[0] = I2CLOCKOFF;
                 }
 
                 try
