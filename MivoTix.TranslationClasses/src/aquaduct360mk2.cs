@@ -338,7 +338,7 @@ namespace MivoTix.TranslationClasses
 
                 try
                 {
-                    TranslationFunctions.AddByte(ref dataBuffer, (Byte)m_reportId, ref p);
+                    TranslationFunctions.AddByte(ref dataBuffer, m_reportId, ref p);
 
                     for (int i = 0; i < 7; i++)
                     {
@@ -455,7 +455,7 @@ namespace MivoTix.TranslationClasses
 
                 try
                 {
-                    TranslationFunctions.AddByte(ref dataBuffer, (Byte)m_reportId, ref p);
+                    TranslationFunctions.AddByte(ref dataBuffer, m_reportId, ref p);
                     // Field order must match ConvertReportData: checksum, inverse, address,
                     // inverse, result, progress, then 64 data bytes. Each field is read back from
                     // the same offset.
@@ -559,7 +559,7 @@ namespace MivoTix.TranslationClasses
 
                 try
                 {
-                    TranslationFunctions.AddByte(ref dataBuffer, (Byte)m_reportId, ref p);
+                    TranslationFunctions.AddByte(ref dataBuffer, m_reportId, ref p);
 
                     for (int i = 0; i < 70; i++)
                     {
@@ -787,7 +787,7 @@ namespace MivoTix.TranslationClasses
 
                 try
                 {
-                    TranslationFunctions.AddByte(ref dataBuffer, (Byte)m_reportId, ref p);
+                    TranslationFunctions.AddByte(ref dataBuffer, m_reportId, ref p);
                     TranslationFunctions.AddByte(ref dataBuffer, m_controlByte, ref p);
 
                     for (int i = 0; i < 6; i++)
@@ -847,7 +847,7 @@ namespace MivoTix.TranslationClasses
 
                 try
                 {
-                    TranslationFunctions.AddByte(ref dataBuffer, (Byte)m_reportId, ref p);
+                    TranslationFunctions.AddByte(ref dataBuffer, m_reportId, ref p);
 
                     for (int i = 0; i < 7; i++)
                     {
@@ -879,7 +879,7 @@ namespace MivoTix.TranslationClasses
 
                 try
                 {
-                    TranslationFunctions.AddByte(ref dataBuffer, (Byte)m_reportId, ref p);
+                    TranslationFunctions.AddByte(ref dataBuffer, m_reportId, ref p);
 
                     for (int i = 0; i < 7; i++)
                     {
@@ -906,7 +906,7 @@ namespace MivoTix.TranslationClasses
 
                 try
                 {
-                    TranslationFunctions.AddByte(ref dataBuffer, (Byte)m_reportId, ref p);
+                    TranslationFunctions.AddByte(ref dataBuffer, m_reportId, ref p);
 
                     for (int i = 0; i < 7; i++)
                     {
@@ -931,7 +931,7 @@ namespace MivoTix.TranslationClasses
 
                 try
                 {
-                    TranslationFunctions.AddByte(ref dataBuffer, (Byte)m_reportId, ref p);
+                    TranslationFunctions.AddByte(ref dataBuffer, m_reportId, ref p);
 
                     for (int i = 0; i < 7; i++)
                     {
@@ -963,7 +963,7 @@ namespace MivoTix.TranslationClasses
 
                 try
                 {
-                    TranslationFunctions.AddByte(ref dataBuffer, (Byte)m_reportId, ref p);
+                    TranslationFunctions.AddByte(ref dataBuffer, m_reportId, ref p);
 
                     for (int i = 0; i < 7; i++)
                     {
@@ -995,7 +995,7 @@ namespace MivoTix.TranslationClasses
 
                 try
                 {
-                    TranslationFunctions.AddByte(ref dataBuffer, (Byte)m_reportId, ref p);
+                    TranslationFunctions.AddByte(ref dataBuffer, m_reportId, ref p);
 
                     for (int i = 0; i < 7; i++)
                     {
@@ -1022,7 +1022,7 @@ namespace MivoTix.TranslationClasses
 
                 try
                 {
-                    TranslationFunctions.AddByte(ref dataBuffer, (Byte)m_reportId, ref p);
+                    TranslationFunctions.AddByte(ref dataBuffer, m_reportId, ref p);
 
                     for (int i = 0; i < 7; i++)
                     {
@@ -1047,7 +1047,7 @@ namespace MivoTix.TranslationClasses
 
                 try
                 {
-                    TranslationFunctions.AddByte(ref dataBuffer, (Byte)m_reportId, ref p);
+                    TranslationFunctions.AddByte(ref dataBuffer, m_reportId, ref p);
 
                     for (int i = 0; i < 7; i++)
                     {
@@ -1132,7 +1132,7 @@ namespace MivoTix.TranslationClasses
 
                 try
                 {
-                    TranslationFunctions.AddByte(ref dataBuffer, (Byte)m_reportId, ref p);
+                    TranslationFunctions.AddByte(ref dataBuffer, m_reportId, ref p);
 
                     // Two 20-byte lines follow the ID, 41 bytes in all, matching the size listed
                     // for LcdLongCmdId.
@@ -2727,7 +2727,7 @@ namespace MivoTix.TranslationClasses
                 {
                     // The write order must mirror ConvertReportData field by field, or the device
                     // will receive shifted values.
-                    TranslationFunctions.AddByte(ref dataBuffer, (Byte)m_reportId, ref p);
+                    TranslationFunctions.AddByte(ref dataBuffer, m_reportId, ref p);
                     TranslationFunctions.AddByte(ref dataBuffer, m_fanMaxRpmTestTime, ref p);
                     TranslationFunctions.AddByte(ref dataBuffer, m_fanMaxRpmPower, ref p);
 
@@ -3478,7 +3478,7 @@ namespace MivoTix.TranslationClasses
 
                 try
                 {
-                    TranslationFunctions.AddByte(ref dataBuffer, (Byte)m_reportId, ref p);
+                    TranslationFunctions.AddByte(ref dataBuffer, m_reportId, ref p);
 
                     // Only the first 12 of the 13 stored bytes are sent, and a zero byte ends each
                     // field. The device therefore always receives at most 12 characters per sensor
@@ -3811,7 +3811,7 @@ namespace MivoTix.TranslationClasses
 
                 try
                 {
-                    TranslationFunctions.AddByte(ref dataBuffer, (Byte)m_reportId, ref p);
+                    TranslationFunctions.AddByte(ref dataBuffer, m_reportId, ref p);
 
                     // Each of the 8 lines sends 20 characters plus a zero byte, filling the
                     // 21-byte slots: 1 + 8 * 21 = 169 bytes.
