@@ -227,15 +227,15 @@ namespace MivoTix.TranslationClasses
 
             int LiActualFreq1 = 0;
             // Byte 6 of the pump's raw data is the frequency source used here.
-            LiActualFreq1 = Convert.ToInt32(aquaeroData.aquastream_1_RawData[6]);
+            LiActualFreq1 = aquaeroData.aquastream_1_RawData[6];
             // The arithmetic is integer, so the division by 89 truncates. For example, raw 125
             // gives (89*32/89)+42 = 74, and raw 36 gives 42. Raw values below 36 produce results
             // under 42.
-            LiActualFreq1 = Convert.ToInt32(((LiActualFreq1 - 36) * 32 / 89) + 42);
+            LiActualFreq1 = ((LiActualFreq1 - 36) * 32 / 89) + 42;
 
             int LiActualFreq2 = 0;
-            LiActualFreq2 = Convert.ToInt32(aquaeroData.aquastream_2_RawData[6]);
-            LiActualFreq2 = Convert.ToInt32(((LiActualFreq2 - 36) * 32 / 89) + 42);
+            LiActualFreq2 = aquaeroData.aquastream_2_RawData[6];
+            LiActualFreq2 = ((LiActualFreq2 - 36) * 32 / 89) + 42;
 
             // Voltage arrives in tenths of a volt and current in milliamps, so power = V/10 *
             // mA/1000. For example, 120 and 500 give 12.0 V and 6.0 W.
@@ -388,9 +388,9 @@ namespace MivoTix.TranslationClasses
             LoRow["PowerSensor2"] = (aquaductData.Powersensor_Power[2]).ToString("F2");
 
             int LiActualFreq1 = 0;
-            LiActualFreq1 = Convert.ToInt32(aquaductData.aquastream_1_RawData[6]);
+            LiActualFreq1 = aquaductData.aquastream_1_RawData[6];
             // Integer frequency mapping as in the aquaero export, for example raw 125 gives 74.
-            LiActualFreq1 = Convert.ToInt32(((LiActualFreq1 - 36) * 32 / 89) + 42);
+            LiActualFreq1 = ((LiActualFreq1 - 36) * 32 / 89) + 42;
 
             LoRow["Aquastream1Voltage"] = (aquaductData.aquastream_1_Voltage / 10.0).ToString("F1");
             LoRow["Aquastream1Current"] = (aquaductData.aquastream_1_Current).ToString("F0");

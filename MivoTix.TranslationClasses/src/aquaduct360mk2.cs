@@ -2900,7 +2900,7 @@ namespace MivoTix.TranslationClasses
                 // The low nibble is sensor1 and the high nibble is sensor2. For example, 0x53
                 // gives sensor1 = 3 and sensor2 = 5.
                 result.sensor1 = sensor & 0x0F;
-                result.sensor2 = Convert.ToInt32((sensor & 0xF0) / 16);
+                result.sensor2 = (sensor & 0xF0) / 16;
 
                 return result;
             }

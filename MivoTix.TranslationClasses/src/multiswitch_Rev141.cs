@@ -284,7 +284,7 @@ namespace MivoTix
 						// fits in an int. The division truncates, so 4086 with factor 512 gives
 						// 512, which means 51.2 after the final divide by ten.
 						value = value * 10 * int_correctionFactor;
-						value = Convert.ToInt32(value / 40860);
+						value = value / 40860;
 						m_Voltage = value / 10.0;
 						
 						// Strom berechnen
@@ -294,7 +294,7 @@ namespace MivoTix
 						// is kept in thousandths, which is why the power calculation divides it by
 						// 1000.
 						value = value * 7 * int_correctionFactor;
-						value = Convert.ToInt32(value / 6810);
+						value = value / 6810;
 						m_Current = value;
 						
 						// Leistung berechnen
