@@ -91,10 +91,10 @@ namespace MivoTix.TranslationClasses
             }
 
             // Check Firmware and create a list of chunks to send
-            int lenght_30 = decrytedFirmware.Length / 64;
+            int chunkCount = decrytedFirmware.Length / 64;
             // Integer division drops any trailing partial block, so only whole 64-byte chunks are
             // sent.
-            for (int i = 0; i < lenght_30; i++)
+            for (int i = 0; i < chunkCount; i++)
             {
 
                 byte[] outBuffer = null;
