@@ -197,7 +197,7 @@ namespace MivoTix
 				/// </summary>
 				public byte SetFrequence(int Frequence)
 				{
-					byte frequenceByte = default(byte);
+					byte frequenceByte = 0;
 					
 					if (Frequence < 42) {
 						Frequence = 49;
