@@ -562,8 +562,8 @@ namespace MivoTix.UsbHid
 								for (int i = 0; i <= m_PIDArray.Count - 1; i++)
 								{//Durchlaufe alle gesetzten PIDs und suche passende Geräte raus.
 									//Vendor and product IDs match those in the m_PIDArray
-									if (((ushort)m_HID.DeviceAttributes.VendorID == (ushort)m_VID) &&
-										((ushort)m_HID.DeviceAttributes.ProductID == Convert.ToInt32(m_PIDArray[i])) &&
+									if ((m_HID.DeviceAttributes.VendorID == (ushort)m_VID) &&
+										(m_HID.DeviceAttributes.ProductID == Convert.ToInt32(m_PIDArray[i])) &&
 										(refresh == false))
 									{
 										m_Device.DevicePathName = DevicePathName[Count];
@@ -617,9 +617,9 @@ namespace MivoTix.UsbHid
 						m_HID.Capabilities = m_HID.GetDeviceCapabilities(m_Device.DeviceHandle);
 
 						//get the Input and Output report byte lengths
-						m_Device.DeviceInputReportByteLength = (int)m_HID.Capabilities.InputReportByteLength;
-						m_Device.DeviceOutputReportByteLength = (int)m_HID.Capabilities.OutputReportByteLength;
-						m_Device.DeviceFeatureReportByteLength = (int)m_HID.Capabilities.FeatureReportByteLength;
+						m_Device.DeviceInputReportByteLength = m_HID.Capabilities.InputReportByteLength;
+						m_Device.DeviceOutputReportByteLength = m_HID.Capabilities.OutputReportByteLength;
+						m_Device.DeviceFeatureReportByteLength = m_HID.Capabilities.FeatureReportByteLength;
 
 						// The overlapped read handle and the buffer count are set up only when
 						// registration succeeded. Otherwise DeviceReadHandle stays 0 and no async
@@ -635,7 +635,7 @@ namespace MivoTix.UsbHid
 								FileIOApiDeclarations.GENERIC_READ | FileIOApiDeclarations.GENERIC_WRITE,
 								FileIOApiDeclarations.FILE_SHARE_READ | FileIOApiDeclarations.FILE_SHARE_WRITE,
 								ref PSecurityAttributes,
-								(int)FileIOApiDeclarations.OPEN_EXISTING,
+								FileIOApiDeclarations.OPEN_EXISTING,
 								FileIOApiDeclarations.FILE_FLAG_OVERLAPPED, 0);
 
 							//flush any waiting reports in the input buffer. (may be outdated reports)
@@ -799,7 +799,7 @@ namespace MivoTix.UsbHid
 					String InReportDataString = enc.GetString(m_InputReportBuffer, 1, m_InputReportBuffer.Length - 1);
 
 					Debug.WriteLine("An Input report has been read.");
-					Debug.WriteLine(" Input Report ID: " + (int)m_InputReportBuffer[0]);
+					Debug.WriteLine(" Input Report ID: " + m_InputReportBuffer[0]);
 					Debug.WriteLine(" Input Report Data:");
 
 					string tmp = InReportDataString.Replace(Convert.ToChar(0x00), ' ');
