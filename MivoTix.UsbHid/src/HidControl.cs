@@ -708,13 +708,12 @@ namespace MivoTix.UsbHid
 				//Create the report buffer with the correct size
 				PmReadBuffer = new Byte[InputReportByteLength];
 
-				IAsyncResult result = null;
 				Hid.InputReport input = new Hid.InputReport();
 
 				//Instatiate the delegate method
 				ReadInputReportDelegate myDelegate = new ReadInputReportDelegate(input.Read);
 				//Call the delegate method
-				result = myDelegate.BeginInvoke(ReadHandle, HIDHandle, ref m_AnyOfMyDeviceDetected, ref PmReadBuffer, ref PmSuccess,
+				myDelegate.BeginInvoke(ReadHandle, HIDHandle, ref m_AnyOfMyDeviceDetected, ref PmReadBuffer, ref PmSuccess,
 					new AsyncCallback(GetInputReportData), myDelegate);
 
 			}
@@ -802,13 +801,11 @@ namespace MivoTix.UsbHid
 					Debug.WriteLine(" Input Report ID: " + m_InputReportBuffer[0]);
 					Debug.WriteLine(" Input Report Data:");
 
-					string tmp = InReportDataString.Replace(Convert.ToChar(0x00), ' ');
-					Debug.WriteLine(tmp);
+					Debug.WriteLine(InReportDataString.Replace(Convert.ToChar(0x00), ' '));
 
-					myDeviceStruct device = new myDeviceStruct();
 					// Copy, change, write back: myDeviceStruct is a struct, so changing the value
 					// returned by the indexer would not update the stored entry.
-					device = m_DeviceArray[m_ReadDevice];
+					myDeviceStruct device = m_DeviceArray[m_ReadDevice];
 					device.DeviceInputBuffer = InReportDataString;
 					device.DeviceNewDataArrived = true;
 					device.DeviceInputBufferRaw = new byte[m_InputReportBuffer.Length];
@@ -997,7 +994,6 @@ namespace MivoTix.UsbHid
 			try
 			{
 				int size = 0;
-				bool ok = false;
 
 				if (!m_AnyOfMyDeviceDetected)
 				{
@@ -1009,7 +1005,7 @@ namespace MivoTix.UsbHid
 				// throw inside the try.
 				if (!(DeviceIndex >= m_DeviceArray.Count))
 				{
-					ok = m_HID.GetNumberOfInputBuffers(m_DeviceArray[DeviceIndex].DeviceHandle, ref size);
+					m_HID.GetNumberOfInputBuffers(m_DeviceArray[DeviceIndex].DeviceHandle, ref size);
 					return size;
 				}
 			}
