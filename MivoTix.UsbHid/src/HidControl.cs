@@ -1423,23 +1423,23 @@ namespace MivoTix.UsbHid
 			int i;
 
 			// errechne die Liste für Events
-			FeatureReportResult[] list = (FeatureReportResult[])e.Result;
+			FeatureReportResult[] results = (FeatureReportResult[])e.Result;
 			// Maps the worker results one to one into the public event structure, in the order of
 			// the requested device indices.
-			FeatureReciveEventData[] array = new FeatureReciveEventData[list.Length];
+			FeatureReciveEventData[] eventData = new FeatureReciveEventData[results.Length];
 
-			for (i = 0; i < array.Length; i++)
+			for (i = 0; i < eventData.Length; i++)
 			{
-				array[i] = new FeatureReciveEventData();
-				array[i].buffer = list[i].buffer;
-				array[i].dataValid = list[i].result;
-				array[i].deviceId = list[i].deviceId;
-				array[i].reportId = list[i].reportId;
+				eventData[i] = new FeatureReciveEventData();
+				eventData[i].buffer = results[i].buffer;
+				eventData[i].dataValid = results[i].result;
+				eventData[i].deviceId = results[i].deviceId;
+				eventData[i].reportId = results[i].reportId;
 			}
 
 			// Raised from RunWorkerCompleted, which runs on the thread that started the worker
 			// when that thread has a synchronization context, as the UI thread does.
-			if ((HidFeatureRecivce != null) && (!m_HidLockReviceEvent)) HidFeatureRecivce(array);
+			if ((HidFeatureRecivce != null) && (!m_HidLockReviceEvent)) HidFeatureRecivce(eventData);
 		}
 		#endregion //Async FeatureRecive
 
