@@ -73,7 +73,7 @@ namespace Tests.TranslationClasses
             Assert.Equal(12345, a.Flowsensor_l);
             Assert.Equal(290, a.UsbReadData.Length);
 
-            // 004's recalibration: change one sensor's limits, write the Sensor register.
+            // lecture's recalibration: change one sensor's limits, write the Sensor register.
             a.Sensor_Min[2] = 285;
             a.Sensor_Max[2] = 365;
             byte[] w = Cp1252.GetBytes(a.CreateStringFromStructure(aquaero_Rev4.TransferTypeRegister.Sensor));
